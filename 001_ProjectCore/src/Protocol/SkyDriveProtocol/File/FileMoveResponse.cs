@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace ProjectCore.Protocol.SkyDriveProtocol.File
+{
+    /// <summary>
+    /// data holds the items returned after the move or copy, as ItemInfo entries.
+    /// </summary>
+    public class FileMoveResponse : ResponseBase
+    {
+        public List<ItemInfo>  data { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ProjectCore.Protocol.SkyDriveProtocol.File
+{
+    public class ShareResponse:ResponseBase
+    {
+    }
+}

@@ -1,0 +1,3 @@
+namespace ProjectCore.Protocol.SkyDriveProtocol.Folder
+{
+}

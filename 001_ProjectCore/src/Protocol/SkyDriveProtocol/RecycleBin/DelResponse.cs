@@ -1,0 +1,6 @@
+namespace ProjectCore.Protocol.SkyDriveProtocol.RecycleBin
+{
+    public class DelResponse:ResponseBase
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ProjectCore.Protocol.UserProtocol
+{
+    public class SpaceResponse : ResponseBase
+    {
+
+    }
+}

@@ -1,0 +1,20 @@
+using Newtonsoft.Json;
+using ProjectCore.Model;
+using ProjectBase.Event;
+using ProjectBase.Config;
+
+namespace ProjectCore.Protocol.UserProtocol
+{
+    /// <summary>
+    /// Property names stay lower case because Json.NET uses them as field names.
+    /// </summary>
+    public class UserInfoRequest
+    {
+        public string source { get; set; }
+        public string user_id { get; set; }
+    }
+
+    public class UserInfoResponse : ResponseBase
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ProjectCore.Protocol.UserProtocol
+{
+      public class UserQuestionRequst:SkyDriveRequstBase
+     {
+     }
+}

@@ -1,0 +1,77 @@
+using System.Windows;
+using ProjectBase;
+using ProjectBase.Event;
+using ProjectCore.Config;
+using ProjectCore.Net;
+using ProjectCore.Protocol;
+using ProjectCore.Protocol.SkyDriveProtocol;
+using ProjectCore.Event;
+using ProjectCore.Protocol.Msg;
+
+namespace ProjectCore.Service
+{
+    /// <summary>
+    /// Sends feedback and destroy-all requests and turns their responses into completion events.
+    /// </summary>
+    public class OtherService : NetServiceBase
+    {
+        #region Singleton
+        public static readonly OtherService Current;
+        /// <summary>
+        /// Creating the instance starts listening, so the handlers are registered as soon as
+        /// Current is first used.
+        /// </summary>
+        static OtherService()
+        {
+            Current = new OtherService();
+        }
+
+        private OtherService()
+        {
+            StartEventAccept();
+        } 
+        #endregion
+
+        public void RequestDestroyAll(object sender, CommonEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Posts the event's FeedBackRequst to FeedBackUrl. The reply goes to ResponseFeedBack,
+        /// which raises FeedBackComplete.
+        /// </summary>
+        public void RequestFeedBack(object sender, CommonEventArgs e)
+        {
+            Request<FeedBackRequst>(e, CoreConfig.FeedBackUrl, new Handler(ResponseFeedBack), sender, Datatype.POST, true);
+        }
+
+        #region Response
+        /// <summary>
+        /// Raises DestroyAllComplete with the parsed DestroyAllResponse.
+        /// </summary>
+        public void ResponseDestroyAll(object sender, CommonEventArgs e)
+        {
+            base.Response<DestroyAllResponse>(e, CoreEventKeys.DestroyAllComplete, null);
+        }
+
+        public void ResponseFeedBack(object sender, CommonEventArgs e)
+        {
+            Response<FeedBackResponse>(e, CoreEventKeys.FeedBackComplete, null);
+        }
+        #endregion
+
+        #region Override
+        public override void StartEventAccept()
+        {
+            EventDispatcher.RegisterHandler(CoreEventKeys.DestroyAll, RequestDestroyAll);
+            EventDispatcher.RegisterHandler(CoreEventKeys.FeedBack, RequestFeedBack);
+        }
+
+        public override void StopEventAccept()
+        {
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.DestroyAll, RequestDestroyAll);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.FeedBack, RequestFeedBack);
+        } 
+        #endregion
+    }
+}
