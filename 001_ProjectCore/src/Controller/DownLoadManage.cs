@@ -7,7 +7,6 @@ using ProjectBase.Event;
 using ProjectCore.Config;
 using ProjectCore.Event;
 using ProjectCore.Model;
-using ProjectCore.Net;
 using ProjectCore.Protocol;
 using ProjectCore.ProjectData;
 

@@ -7,8 +7,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using ProjectCore.Model;
 using System.Windows.Automation.Peers;
-using ProjectCore.Interface;
-using ProjectCore.Common;
 using ProjectCore.Util;
 
 namespace ProjectCore.Controls

@@ -4,7 +4,6 @@ using System.Windows.Ink;
 using System.Windows.Interactivity;
 using System.Windows.Media.Animation;
 using ProjectCore.Model;
-using ProjectCore.Protocol.Login;
 
 namespace ProjectCore.Controls
 {

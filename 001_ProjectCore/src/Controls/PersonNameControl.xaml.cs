@@ -4,7 +4,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using ProjectCore.Protocol;
 using ProjectCore.Util;
-using ProjectCore.Data;
 
 namespace ProjectCore.Controls
 {

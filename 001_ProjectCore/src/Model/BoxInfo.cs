@@ -1,6 +1,4 @@
-using ProjectBase.Config;
 using Newtonsoft.Json;
-using ProjectBase;
 
 namespace ProjectCore.Model
 {

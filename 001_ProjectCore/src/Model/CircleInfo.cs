@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Runtime.Serialization;
-using ProjectBase.Model;
 
 namespace ProjectCore.Model
 {

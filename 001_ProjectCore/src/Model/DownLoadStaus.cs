@@ -14,13 +14,4 @@ namespace ProjectCore.Model
         Pause//暂停
     }
 
-    //上傳任務狀態
-    public enum UpLoadStaus
-    { 
-        Uploading, //上傳中
-        Failed,    //上傳失敗
-        Stop,      //用戶中斷上傳
-        Finish,    //完成上傳
-        Pause      //暂停
-    }
 }

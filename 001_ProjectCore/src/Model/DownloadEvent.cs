@@ -3,10 +3,6 @@ namespace ProjectCore.Model
     /// <summary>
     /// Transfer callbacks. A download reports by item or by id, an upload by item.
     /// </summary>
-    public delegate void DownloadEvent(DownLoadItem item);
-
-    public delegate void DownloadFinished(string id);
-
     public delegate void UpLoadFinished(UploadItem item, string result);
 
     public delegate void UpLoadStop(UploadItem item);

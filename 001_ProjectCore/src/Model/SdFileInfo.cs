@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using ProjectBase.Util;
 
 namespace ProjectCore.Model
 {

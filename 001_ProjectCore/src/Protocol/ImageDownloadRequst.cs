@@ -1,6 +1,5 @@
 using ProjectBase.Event;
 using ProjectCore.Model;
-using ProjectBase;
 
 namespace ProjectCore.Protocol
 {

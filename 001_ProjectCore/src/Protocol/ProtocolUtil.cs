@@ -6,14 +6,14 @@ using ProjectCore.Util;
 
 namespace ProjectCore.Protocol
 {
-    public class ProtocolUtil
+    public static class ProtocolUtil
     {
         /// <summary>
         /// Returns true only for a non-null response whose state is true. On failure it shows the
         /// server error for 3000 ms, except errors starting with "Authentication", which stay
         /// silent; an empty error shows nothing.
         /// </summary>
-        public static bool CheckResponseAndShowErr(ResponseBase Response)
+        public static bool CheckResponseAndShowErr(this ResponseBase Response)
         {
             if (Response == null)
             {

@@ -1,5 +1,3 @@
-using ProjectBase.Service;
-using ProjectBase.Net.Service;
 
 namespace ProjectCore.Service
 {

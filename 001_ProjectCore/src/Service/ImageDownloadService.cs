@@ -10,7 +10,6 @@ using ProjectCore.Util;
 using System.IO;
 using System.Windows.Media.Imaging;
 using System.Windows.Resources;
-using ProjectCore.Data;
 
 namespace ProjectCore.Service
 {
@@ -24,7 +23,6 @@ namespace ProjectCore.Service
         {
             engine = new HttpEngine();
             engine.DownLoadMode(true);
-            StartEventAccept();
         }
      
         private void DownLoadCompleted(object sender, CommonEventArgs e)

@@ -1,6 +1,5 @@
 using ProjectBase.Event;
 using ProjectCore.Config;
-using ProjectCore.Data.Local;
 using ProjectCore.Event;
 using ProjectCore.Protocol.Note;
 

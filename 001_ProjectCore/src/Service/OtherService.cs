@@ -1,8 +1,6 @@
 using System.Windows;
-using ProjectBase;
 using ProjectBase.Event;
 using ProjectCore.Config;
-using ProjectCore.Net;
 using ProjectCore.Protocol;
 using ProjectCore.Protocol.SkyDriveProtocol;
 using ProjectCore.Event;
@@ -17,10 +15,6 @@ namespace ProjectCore.Service
     {
         #region Singleton
         public static readonly OtherService Current;
-        /// <summary>
-        /// Creating the instance starts listening, so the handlers are registered as soon as
-        /// Current is first used.
-        /// </summary>
         static OtherService()
         {
             Current = new OtherService();
@@ -28,7 +22,6 @@ namespace ProjectCore.Service
 
         private OtherService()
         {
-            StartEventAccept();
         } 
         #endregion
 

@@ -7,9 +7,7 @@ using System.Windows.Media.Animation;
 using System.Text.RegularExpressions;
 using Microsoft.Phone.Info;
 using Microsoft.Phone.Net.NetworkInformation;
-using ProjectBase.GlobalAccess;
 using ProjectBase.Event;
-using ProjectBase;
 using ProjectBase.net;
 using ProjectBase.Util;
 using ProjectCore.Config;
@@ -19,7 +17,6 @@ using ProjectCore.Protocol.SkyDriveProtocol.File;
 using ProjectCore.Protocol.UserProtocol;
 using ProjectCore.Util;
 using ProjectCore.Protocol.Sync;
-using ProjectCore.ModelManager;
 using UserProtocol = ProjectCore.Protocol.UserProtocol;
 
 namespace ProjectCore.Service

@@ -1,4 +1,3 @@
-using ProjectBase.Util;
 
 namespace ProjectCore.Util
 {

@@ -60,6 +60,7 @@ namespace SkyDriveCore.AppFarm
             OtherService.Current.StartEventAccept();
             NoteService.Current.StartEventAccept();
             CircleService.Current.StartEventAccept();
+            ShareFileMange.Current.StartEventAccept();
             ServeStarted = true;
         }
 
@@ -82,6 +83,7 @@ namespace SkyDriveCore.AppFarm
             CircleService.Current.StopEventAccept();
             ImageDownloadService.Current.StopEventAccept();
             OtherService.Current.StopEventAccept();
+            ShareFileMange.Current.StopEventAccept();
             ServeStarted = false;
         }
         public static void InitializeLocalData()
@@ -154,7 +156,7 @@ namespace SkyDriveCore.AppFarm
                     AppUtil.BackgroundAsyn(() => { ApplicationRestore(); });
                 }
                 // This navigation happens right away, before any login result arrives.
-                // UserManage.LoginComplete navigates to the main page again on success.
+                // UserModel.LoginComplete navigates to the main page again on success.
                 EventDispatcher.NavigationEvent(null, new CommonEventArgs(BaseEventKeys.NavigateKey, NavigaitonEventKeys.MainPage));
             }
             // StartComplete fires on every path, including the one that opens the login page.

@@ -55,11 +55,11 @@ namespace SkyDriveCore.ViewModel
             // is ignored.
             switch (item.Status)
             {
-                case DownLoadStaus.Download:
+                case DownLoadStaus.Downloading:
                     EventDispatcher.FireEvent(CoreEventKeys.PauseDownload,
                         new CommonEventArgs(CoreConfig.DownloadItem, item));
                     break;
-                case DownLoadStaus.Waiting:
+                case DownLoadStaus.Stop:
                 case DownLoadStaus.Pause:
                     EventDispatcher.FireEvent(CoreEventKeys.StartDownload,
                         new CommonEventArgs(CoreConfig.DownloadItem,item));

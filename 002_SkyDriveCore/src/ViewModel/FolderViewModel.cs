@@ -700,7 +700,7 @@ namespace SkyDriveCore.ViewModel
             DownLoadItem item = e.Get<DownLoadItem>(CoreConfig.DownloadItem);
             // Only items in the loaded state with a numeric Id are handled. Any other item, or an
             // Id that does not parse as a long, is ignored.
-            if (item == null || item.Status != DownLoadStaus.loaded)
+            if (item == null || item.Status != DownLoadStaus.Finish)
             {
                 return;
             }
@@ -762,7 +762,7 @@ namespace SkyDriveCore.ViewModel
             // The same filters as DeleteDownLoadedFile apply: loaded status and a numeric Id. Here
             // IsDownload is set instead of cleared.
             DownLoadItem item = e.Get<DownLoadItem>(CoreConfig.DownloadItem);
-            if (item == null || item.Status != DownLoadStaus.loaded)
+            if (item == null || item.Status != DownLoadStaus.Finish)
             {
                 return;
             }

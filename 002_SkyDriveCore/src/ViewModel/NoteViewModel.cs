@@ -8,6 +8,7 @@ using ProjectBase.Util;
 using ProjectCore.Event;
 using ProjectCore.Model;
 using ProjectCore.mvvm;
+using ProjectCore.Protocol;
 using ProjectCore.Protocol.Note;
 using ProjectCore.Util;
 using SkyDriveCore.AppFarm;

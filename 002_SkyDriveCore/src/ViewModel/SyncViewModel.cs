@@ -10,11 +10,9 @@ using ProjectCore.Model;
 using ProjectCore.Protocol;
 using ProjectCore.Protocol.Sync;
 using ProjectCore.Util;
-using ProjectCore.Widget;
 using SkyDriveCore.AppFarm;
 using SkyDriveCore.Event;
 using ProjectCore.mvvm;
-using ProjectBase.Transfer.HTTP;
 using ProjectCore.Config;
 
 namespace SkyDriveCore.ViewModel
@@ -231,7 +229,7 @@ namespace SkyDriveCore.ViewModel
 
 
             DownLoadItem t = e.Get<DownLoadItem>(CoreConfig.DownloadItem);
-            if (t == null || t.Status != DownLoadStaus.DownloadComplete) return;
+            if (t == null || t.Status != DownLoadStaus.Finish) return;
 
             // Ids that parse as a long are ignored. Only a completed download with a non-numeric
             // id is looked up in the sync tree.
@@ -269,7 +267,7 @@ namespace SkyDriveCore.ViewModel
             bool IsNumber = long.TryParse(t.Id, out a);
             // Same rule as DownloadComplete: only a completed download with a non-numeric id
             // clears the flag.
-            if (t.Status == DownLoadStaus.DownloadComplete && !IsNumber)
+            if (t.Status == DownLoadStaus.Finish && !IsNumber)
             {
                 string Id = t.Id;
                 AppUtil.BackgroundAsyn(() =>

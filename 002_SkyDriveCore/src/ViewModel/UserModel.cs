@@ -10,18 +10,14 @@ using ProjectCore.Config;
 using ProjectCore.mvvm;
 using ProjectCore.Model;
 using ProjectCore.Protocol;
+using UserProtocol = ProjectCore.Protocol.UserProtocol;
 using ProjectCore.Util;
 using ProjectCore.Event;
-using ProjectCore.VIewModel;
 using ProjectBase.Event;
 using ProjectBase.Util;
 using SkyDriveCore.AppFarm;
 using SkyDriveCore.Event;
-using SkyDriveCore.Function.View;
-using SkyDriveCore.Model;
 using System.Windows.Threading;
-using ProjectCore.Function.Attachment.Model;
-using ProjectCore.Function.Attachment.ViewModel;
 
 namespace SkyDriveCore.ViewModel
 {

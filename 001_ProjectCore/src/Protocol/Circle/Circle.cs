@@ -1,6 +1,4 @@
 using ProjectCore.Model;
-using ProjectBase.Event;
-using ProjectBase.Config;
 
 namespace ProjectCore.Protocol.Circle
 {

@@ -1,4 +1,3 @@
-using ProjectCore.Protocol.CircleProtocol;
 
 namespace ProjectCore.Protocol.Circle
 {

@@ -1,5 +1,3 @@
-using ProjectBase.Config;
-using ProjectBase.Event;
 using ProjectCore.Model;
 
 namespace ProjectCore.Protocol.Msg

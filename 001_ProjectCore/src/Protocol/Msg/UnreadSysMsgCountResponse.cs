@@ -1,4 +1,3 @@
-using ProjectBase.Net.Service;
 
 namespace ProjectCore.Protocol.Msg
 {

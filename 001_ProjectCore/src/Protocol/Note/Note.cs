@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using ProjectBase.Event;
 using ProjectCore.Config;
 using ProjectCore.Model;
 

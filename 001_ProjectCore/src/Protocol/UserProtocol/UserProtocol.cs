@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
 using ProjectCore.Model;
-using ProjectBase.Event;
-using ProjectBase.Config;
 
 namespace ProjectCore.Protocol.UserProtocol
 {

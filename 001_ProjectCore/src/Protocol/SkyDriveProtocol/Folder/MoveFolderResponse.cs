@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ProjectCore.Model;
 
 namespace ProjectCore.Protocol.SkyDriveProtocol.Folder
 {
