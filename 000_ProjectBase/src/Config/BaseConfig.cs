@@ -1,0 +1,9 @@
+namespace ProjectBase.Config
+{
+    /// <summary>
+    /// Base of CoreConfig.
+    /// </summary>
+    public class BaseConfig
+    {
+    }
+}
