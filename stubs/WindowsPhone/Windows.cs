@@ -389,15 +389,14 @@ namespace System.Windows
 
         public Application()
         {
-            if (current == null) current = this;
+            current = this;
             Resources = new ResourceDictionary();
         }
 
-        /// <summary>The first Application created, or whatever the host sets.</summary>
+        /// <summary>The last Application created (one a process).</summary>
         public static Application Current
         {
             get { return current; }
-            set { current = value; }
         }
 
         public UIElement RootVisual { get; set; }
