@@ -252,9 +252,9 @@ namespace ProjectCore.Event
         public static string GetSyncFileInfoComplete = "Core.GetSyncFileInfoComplete";
         public static string SyncDelete = "Core.SyncDelete";
         public static string SyncDeleteComplete = "Core.SyncDeleteComplete";
-        public static string SyncRename = "Core.SyncDelete";
+        public static string SyncRename = "Core.SyncRename";
         public static string SyncRenameComplete = "Core.SyncRenameComplete";
-        public static string SyncNew = "Core.SyncDelete";
+        public static string SyncNew = "Core.SyncNew";
         public static string SyncNewComplete = "Core.SyncNewComplete";
         public static string SyncSpace = "Core.SyncSpace";
         public static string SyncSpaceComplete = "Core.SyncSpaceComplete";

@@ -298,10 +298,10 @@ namespace SkyDriveCore.AppFarm
                 ApplicationDatas.Current.RootFloder = skyDrive;
             });
             var syncbox = TombstoneUtil.Restore<SyncFileInfo>(Path.Combine(name, ApplicationConfig.SyncBoxList));
-            Current.SyncRoot.InitChildParent();
             AppUtil.ExecuteOnUI(() =>
             {
                 ApplicationDatas.Current.SyncRoot = syncbox;
+                Current.SyncRoot.InitChildParent();
             });
             var seting = TombstoneUtil.Restore<SettingManage>(Path.Combine(name, ApplicationConfig.SetingList));
             // A null restore here means the next read of Setting creates a new SettingManage.
