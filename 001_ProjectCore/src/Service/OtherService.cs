@@ -27,6 +27,7 @@ namespace ProjectCore.Service
 
         public void RequestDestroyAll(object sender, CommonEventArgs e)
         {
+            Request<DestroyAllRequest>(e, CoreConfig.CommonUrl + CoreConfig.DestroyAll, new Handler(ResponseDestroyAll), sender, Datatype.POST);
         }
 
         /// <summary>
@@ -44,7 +45,7 @@ namespace ProjectCore.Service
         /// </summary>
         public void ResponseDestroyAll(object sender, CommonEventArgs e)
         {
-            base.Response<DestroyAllResponse>(e, CoreEventKeys.DestroyAllComplete, null);
+            base.Response<DestroyAllResponse>(e, CoreEventKeys.DestroyAllComplete, sender);
         }
 
         public void ResponseFeedBack(object sender, CommonEventArgs e)

@@ -33,8 +33,6 @@ namespace ProjectCore.Service
         /// <param name="e"></param>
         public void RequestRecycleBinList(object sender, CommonEventArgs e)
         {
-            // Only the list request passes sender on; the delete and revert requests pass null in
-            // its place.
             Request<RecycleBinListRequest>(e, CoreConfig.CommonUrl + CoreConfig.RecycleBin, ResponseRecycleBinList,
                 sender, Datatype.GET);
         }
@@ -45,7 +43,7 @@ namespace ProjectCore.Service
         public void RequestRecycleBinDel(object sender, CommonEventArgs e)
         {
             Request<DelRequest>(e, CoreConfig.CommonUrl + CoreConfig.RecycleBinDel,
-                ResponseRecycleBinDel, null, Datatype.POST);
+                ResponseRecycleBinDel, sender, Datatype.POST);
         }
 
         /// <summary>
@@ -55,7 +53,7 @@ namespace ProjectCore.Service
         public void RequestRecycleBinRevert(object sender, CommonEventArgs e)
         {
             Request<RevertRequest>(e, CoreConfig.CommonUrl + CoreConfig.RecycleBinRevert,
-                ResponseRecycleBinRevert, null, Datatype.POST);
+                ResponseRecycleBinRevert, sender, Datatype.POST);
         }
 
         #endregion
@@ -69,7 +67,7 @@ namespace ProjectCore.Service
 
         public void ResponseRecycleBinDel(object sender, CommonEventArgs e)
         {
-            Response<DelResponse>(e, CoreEventKeys.RecycleBinDelComplete);
+            Response<DelResponse>(e, CoreEventKeys.RecycleBinDelComplete, sender);
         }
 
         public void ResponseRecycleBinRevert(object sender, CommonEventArgs e)
@@ -89,7 +87,7 @@ namespace ProjectCore.Service
                 result.Data=data;
             }
             // The rewritten text is stored back in result.Data before this call.
-            Response<RevertResponse>(e, CoreEventKeys.RecycleBinRevertComplete);
+            Response<RevertResponse>(e, CoreEventKeys.RecycleBinRevertComplete, sender);
         }
 
         #endregion

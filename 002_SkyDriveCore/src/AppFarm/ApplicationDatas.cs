@@ -25,6 +25,7 @@ namespace SkyDriveCore.AppFarm
     {
         public bool ShowPicFile = false;
         public ObservableCollection<DownLoadItem> DeleteItems; //要删除的列表 
+        public ObservableCollection<SdFileInfo> RecycleBinList = new ObservableCollection<SdFileInfo>(); //回收站列表
         public bool ApplicationFristStart; //应用是否应上一次异常退出  用于显示登录页面
 
         private static ApplicationDatas _current;

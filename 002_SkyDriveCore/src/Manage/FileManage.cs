@@ -522,22 +522,123 @@ namespace SkyDriveCore.Manage
 
         private void RecycleBin(object sender, CommonEventArgs e)
         {
-
+            if (e == null)
+            {
+                return;
+            }
+            ProjectCore.Protocol.SkyDriveProtocol.RecycleBin.RecycleBinListResponse response = e.Get<ProjectCore.Protocol.SkyDriveProtocol.RecycleBin.RecycleBinListResponse>(BaseEventKeys.Protocol);
+            if (response == null || response.data == null)
+            {
+                return;
+            }
+            // Refilled in place, because FolderViewModel's bindings hold this collection.
+            ApplicationDatas.Current.RecycleBinList.Clear();
+            ApplicationDatas.Current.RecycleBinList.AddRange(response.data);
         }
 
         private void FileRevert(object sender, CommonEventArgs e)
         {
-
+            if (e == null)
+            {
+                return;
+            }
+            ProjectCore.Protocol.SkyDriveProtocol.RevertResponse response = e.Get<ProjectCore.Protocol.SkyDriveProtocol.RevertResponse>(BaseEventKeys.Protocol);
+            if (response == null)
+            {
+                return;
+            }
+            if (response.state == false)
+            {
+                if (string.IsNullOrEmpty(response.error))
+                {
+                    PopupUtil.Instance.ShowTip(StringResource.DelFail, 0.9, 3000);
+                }
+                else
+                {
+                    PopupUtil.Instance.ShowTip(response.error, 0.9, 3000);
+                }
+            }
+            else
+            {
+                PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
+                SdFileInfo fileinfo = sender as SdFileInfo;
+                if (fileinfo == null)
+                {
+                    return;
+                }
+                ApplicationDatas.Current.RecycleBinList.Remove(fileinfo);
+            }
         }
 
         private void Purge(object sender, CommonEventArgs e)
         {
-
+            if (e == null)
+            {
+                return;
+            }
+            ProjectCore.Protocol.SkyDriveProtocol.RecycleBin.DelResponse response = e.Get<ProjectCore.Protocol.SkyDriveProtocol.RecycleBin.DelResponse>(BaseEventKeys.Protocol);
+            if (response == null)
+            {
+                return;
+            }
+            if (response.state == false)
+            {
+                if (string.IsNullOrEmpty(response.error))
+                {
+                    PopupUtil.Instance.ShowTip(StringResource.DelFail, 0.9, 3000);
+                }
+                else
+                {
+                    PopupUtil.Instance.ShowTip(response.error, 0.9, 3000);
+                }
+            }
+            else
+            {
+                PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
+                SdFileInfo fileinfo = sender as SdFileInfo;
+                if (fileinfo == null)
+                {
+                    return;
+                }
+                ApplicationDatas.Current.RecycleBinList.Remove(fileinfo);
+            }
         }
 
         private void UnionDel(object sender, CommonEventArgs e)
         {
-
+            if (e == null)
+            {
+                return;
+            }
+            ProjectCore.Protocol.SkyDriveProtocol.DestroyAllResponse response = e.Get<ProjectCore.Protocol.SkyDriveProtocol.DestroyAllResponse>(BaseEventKeys.Protocol);
+            if (response == null)
+            {
+                return;
+            }
+            if (response.state == false)
+            {
+                if (string.IsNullOrEmpty(response.error))
+                {
+                    PopupUtil.Instance.ShowTip(StringResource.DelFail, 0.9, 3000);
+                }
+                else
+                {
+                    PopupUtil.Instance.ShowTip(response.error, 0.9, 3000);
+                }
+            }
+            else
+            {
+                PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
+                SdFileInfo fileinfo = sender as SdFileInfo;
+                if (fileinfo == null)
+                {
+                    return;
+                }
+                if (fileinfo.ParentFloder != null)
+                {
+                    fileinfo.ParentFloder.Files.Remove(fileinfo);
+                }
+            }
         }
         #endregion
 
@@ -566,8 +667,8 @@ namespace SkyDriveCore.Manage
             EventDispatcher.RegisterHandler(CoreEventKeys.FileShareComplete, FileShare);
             EventDispatcher.RegisterHandler(CoreEventKeys.DestroyAllComplete, UnionDel);
             EventDispatcher.RegisterHandler(CoreEventKeys.RecycleBinComplete, RecycleBin);
-            EventDispatcher.RegisterHandler(CoreEventKeys.RecycleBinDel, Purge);
-            EventDispatcher.RegisterHandler(CoreEventKeys.RecycleBinRevert, FileRevert);
+            EventDispatcher.RegisterHandler(CoreEventKeys.RecycleBinDelComplete, Purge);
+            EventDispatcher.RegisterHandler(CoreEventKeys.RecycleBinRevertComplete, FileRevert);
             EventDispatcher.RegisterHandler(CoreEventKeys.ImageDownloadComplete, ImageDownloadComplete);
             EventDispatcher.RegisterHandler(CoreEventKeys.CheckDownloadUrl, CheckUrl);
             EventDispatcher.RegisterHandler(CoreEventKeys.FolderSearchComplete, FolderSearchList);
@@ -594,8 +695,8 @@ namespace SkyDriveCore.Manage
             EventDispatcher.UnRegisterHandler(CoreEventKeys.FileShareComplete, FileShare);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.DestroyAllComplete, UnionDel);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.RecycleBinComplete, RecycleBin);
-            EventDispatcher.UnRegisterHandler(CoreEventKeys.RecycleBinDel, Purge);
-            EventDispatcher.UnRegisterHandler(CoreEventKeys.RecycleBinRevert, FileRevert);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.RecycleBinDelComplete, Purge);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.RecycleBinRevertComplete, FileRevert);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.ImageDownloadComplete, ImageDownloadComplete);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.CheckDownloadUrl, CheckUrl);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.FolderSearchComplete, FolderSearchList);

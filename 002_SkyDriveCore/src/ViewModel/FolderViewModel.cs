@@ -101,6 +101,8 @@ namespace SkyDriveCore.ViewModel
         /// </summary>
         private bool upadtaing;
 
+        public System.Collections.ObjectModel.ObservableCollection<SdFileInfo> RecycleBinList { get { return ApplicationDatas.Current.RecycleBinList; } }
+
         private Visibility _isEdit = Visibility.Collapsed;
         /// <summary>
         /// Visibility of the edit controls. It starts collapsed and is toggled only by the EditList
@@ -631,7 +633,7 @@ namespace SkyDriveCore.ViewModel
             ProjectCore.Protocol.SkyDriveProtocol.RecycleBin.DelRequest request = new ProjectCore.Protocol.SkyDriveProtocol.RecycleBin.DelRequest();
             request.source = ApplicationDatas.Current.UserInfo.resource;
             request.user_id = ApplicationDatas.Current.UserInfo.user_id;
-            request.tid = "";
+            request.tid = file.Id;
             request.pass = "";
             EventDispatcher.FireEvent(file, CoreEventKeys.RecycleBinDel, new CommonEventArgs(BaseEventKeys.Protocol, request));
         }
@@ -646,7 +648,7 @@ namespace SkyDriveCore.ViewModel
             request.source = ApplicationDatas.Current.UserInfo.resource;
             request.user_id = ApplicationDatas.Current.UserInfo.user_id;
             request.cids = "";
-            request.file_ids = "";
+            request.file_ids = file.Id;
             request.aid = file.area_id;
             request.cid = file.category_id;
             EventDispatcher.FireEvent(file, CoreEventKeys.DestroyAll, new CommonEventArgs(BaseEventKeys.Protocol, request));

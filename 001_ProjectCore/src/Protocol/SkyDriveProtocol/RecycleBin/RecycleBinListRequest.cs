@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using ProjectCore.Model;
+
 namespace ProjectCore.Protocol.SkyDriveProtocol.RecycleBin
 {
    /// <summary>
@@ -15,5 +18,6 @@ namespace ProjectCore.Protocol.SkyDriveProtocol.RecycleBin
    { 
        public int count { get; set; }
        public string rb_pass { get; set; }
+       public List<SdFileInfo> data { get; set; }
    }
 }
