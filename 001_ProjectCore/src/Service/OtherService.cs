@@ -49,7 +49,7 @@ namespace ProjectCore.Service
 
         public void ResponseFeedBack(object sender, CommonEventArgs e)
         {
-            Response<FeedBackResponse>(e, CoreEventKeys.FeedBackComplete, null);
+            Response<FeedBackResponse>(e, CoreEventKeys.FeedBackComplete);
         }
         #endregion
 
