@@ -783,6 +783,11 @@ namespace SkyDriveCore.ViewModel
                 return;
             }
 
+            if (response.data == null)
+            {
+                return;
+            }
+
             SubjectInfo info = sender as SubjectInfo;
             if (info == null)
             {
