@@ -199,7 +199,8 @@ namespace CloudServer
             if (ac == "LIST")
             {
                 var list = mine.Select(s => FileJson(s.File).TrimEnd('}') + "," + M("from_mobile", s.From.Mobile, "mobile", s.Mobile, "share_id", s.Id.ToString(), "code", s.Code) + "}");
-                return Ok(M("data", Arr(list)));
+                // The service sends "data":"" when nothing was shared to the account.
+                return Ok(M("data", mine.Count == 0 ? (object)"" : Arr(list)));
             }
             MobileShare share = mine.Find(s => s.Code == c["code"]);
             if (ac == "SAVE")

@@ -95,9 +95,13 @@ namespace ProjectCore.Model
 
     public class MobileShareInfo : SdFileInfo
     {
+        [DataMember]
         public string from_mobile { get; set; }
+        [DataMember]
         public string mobile { get; set; }
+        [DataMember]
         public string share_id { get; set; }
+        [DataMember]
         public string code { get; set; }
     }
 

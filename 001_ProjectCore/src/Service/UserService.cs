@@ -155,6 +155,7 @@ namespace ProjectCore.Service
         /// <param name="e"></param>
         public void UpdataUserFace(object sender, CommonEventArgs e)
         {
+            Request<UserProtocol.UpdataFaceRequst>(e, CoreConfig.CommonUrl + CoreConfig.UpdataFace, ResponseUpdataFace, sender);
         }
 
         /// <summary>
@@ -224,6 +225,22 @@ namespace ProjectCore.Service
             Response<UserProtocol.SpaceResponse>(e, CoreEventKeys.UserSpaceComplete);
         }
 
+        public void ResponseUpdataFace(object sender, CommonEventArgs e)
+        {
+            Response<UserProtocol.UpdataFaceResponse>(e, CoreEventKeys.UpdataUserFaceComplete);
+        }
+
+        /// <summary>
+        /// The friend list URL comes with the login reply (friends_url), so the service is
+        /// registered again after each login.
+        /// </summary>
+        private void ReStartFriendList(object sender, CommonEventArgs e)
+        {
+            UnRegisterNetService<UserProtocol.FriendListRequst, UserProtocol.FriendListResponse>(CoreEventKeys.GetFriendList);
+            RegisterNetService<UserProtocol.FriendListRequst, UserProtocol.FriendListResponse>(CoreEventKeys.GetFriendList, CoreEventKeys.GetFriendListComplete
+                , CoreConfig.FriendListUrl, Datatype.GET);
+        }
+
         public void ResponseMobilShareFileList(object sender, CommonEventArgs e)
         {
             HttpEngineResult data = e.Get<HttpEngineResult>(BaseEventKeys.RequstComplete);
@@ -247,6 +264,7 @@ namespace ProjectCore.Service
             EventDispatcher.RegisterHandler(CoreEventKeys.UserSpace, RequestSpace);
             EventDispatcher.RegisterHandler(CoreEventKeys.UserTakespc, RequestTakespc);
             EventDispatcher.RegisterHandler(CoreEventKeys.UpdataUserFace, UpdataUserFace);
+            EventDispatcher.RegisterHandler(CoreEventKeys.LoginSucced, ReStartFriendList);
 
             // Share, list, resave and delete all go to the same share URL; the list request tells
             // itself apart by its ac value.
@@ -267,7 +285,8 @@ namespace ProjectCore.Service
                 , CoreConfig.CommonUrl + CoreConfig.Valicode, Datatype.POST);
             RegisterNetService<UserProtocol.MailCodeRequst, UserProtocol.MailCodeResponse>(CoreEventKeys.MailValicode, CoreEventKeys.MailValicodeComplete
                 , CoreConfig.CommonUrl + CoreConfig.Valicode, Datatype.GET);
-            // The friend list uses FriendListUrl on its own, without CommonUrl.
+            // The friend list uses FriendListUrl on its own, without CommonUrl; ReStartFriendList
+            // registers it again with the URL of the login reply.
             RegisterNetService<UserProtocol.FriendListRequst, UserProtocol.FriendListResponse>(CoreEventKeys.GetFriendList, CoreEventKeys.GetFriendListComplete
                 , CoreConfig.FriendListUrl, Datatype.GET);
             RegisterNetService<UserProtocol.UpdataNickRequst, UserProtocol.UpdataNickResponse>(CoreEventKeys.UpdataUserNick, CoreEventKeys.UpdataUserNickComplete
@@ -290,6 +309,7 @@ namespace ProjectCore.Service
             EventDispatcher.UnRegisterHandler(CoreEventKeys.UserSpace, RequestSpace);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.UserTakespc, RequestTakespc);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.UpdataUserFace, UpdataUserFace);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.LoginSucced, ReStartFriendList);
 
             UnRegisterNetService<UserProtocol.MobilShareRequst, UserProtocol.MobilShareResponse>(CoreEventKeys.MobilShare);
             UnRegisterNetService<UserProtocol.MobilShareFileListRequst, UserProtocol.MobilShareFileListResponse>(CoreEventKeys.MobilShareFileList);

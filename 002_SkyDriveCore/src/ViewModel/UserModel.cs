@@ -242,6 +242,7 @@ namespace SkyDriveCore.ViewModel
             WeiboUpdata = new ActionCommand<object>(p => { UpdataWeibo(p); });
             UpdataNickCommand = new ActionCommand<object>(p => { UpdataNick(p); });
             GetUserQuestionCommand = new ActionCommand<object>(p => { GetUserQuestion(p); });
+            GetValiCodeCommand = new ActionCommand<object>(p => { GetValiCode(p); });
         }
 
         private void UserDataInit(string UserName, UserProtocol.LoginResponse info)
@@ -381,6 +382,38 @@ namespace SkyDriveCore.ViewModel
             EventDispatcher.FireEvent(null, CoreEventKeys.Register, new CommonEventArgs(BaseEventKeys.Protocol, requst));
         }
 
+        private void GetValiCode(object parameter)
+        {
+            if (string.IsNullOrWhiteSpace(UserName))
+            {
+                PopupUtil.Instance.ShowTip(StringResource.UserName_IsEmpty, 0.9, 3000);
+                return;
+            }
+
+            long l;
+            if (long.TryParse(UserName.Trim(), out l))
+            {
+                if (!Regex.IsMatch(UserName.Trim(), StringResource.MobilRegex))
+                {
+                    PopupUtil.Instance.ShowTip(StringResource.Mobile_Invalid, 0.9, 3000);
+                    return;
+                }
+                var requst = new UserProtocol.MobileCodeRequst { mobile = UserName.Trim() };
+                EventDispatcher.FireEvent(CoreEventKeys.MobileValicode, new CommonEventArgs(BaseEventKeys.Protocol, requst));
+            }
+            else
+            {
+                if (!Regex.IsMatch(UserName.Trim(), StringResource.MailRegex))
+                {
+                    PopupUtil.Instance.ShowTip(StringResource.Mail_Invalid, 0.9, 3000);
+                    return;
+                }
+                var requst = new UserProtocol.MailCodeRequst { email = UserName.Trim() };
+                EventDispatcher.FireEvent(CoreEventKeys.MailValicode, new CommonEventArgs(BaseEventKeys.Protocol, requst));
+            }
+            PopupUtil.Instance.ShowMessageLoading(StringResource.ValiCodeSending);
+        }
+
         private void GotoRegister(object parameter)
         {
         }
@@ -441,11 +474,23 @@ namespace SkyDriveCore.ViewModel
 
         private void Weibo(object parameter)
         {
-
+            var requst = new UserProtocol.WeiboRequest();
+            requst.source = ApplicationDatas.Current.UserInfo.resource;
+            requst.user_id = Convert.ToInt64(ApplicationDatas.Current.UserInfo.user_id);
+            requst.user_name = ApplicationDatas.Current.UserInfo.user_name;
+            requst.email = ApplicationDatas.Current.UserInfo.email;
+            EventDispatcher.FireEvent(null, CoreEventKeys.Wibo, new CommonEventArgs(BaseEventKeys.Protocol, requst));
         }
 
         private void UpdataWeibo(object parameter)
         {
+            var requst = new UserProtocol.UpdataWeiboRequest();
+            requst.source = ApplicationDatas.Current.UserInfo.resource;
+            requst.user_id = Convert.ToInt64(ApplicationDatas.Current.UserInfo.user_id);
+            requst.user_name = ApplicationDatas.Current.UserInfo.user_name;
+            requst.email = ApplicationDatas.Current.UserInfo.email;
+            requst.weibo = (parameter as ExCommandParameter).Parameter as string;
+            EventDispatcher.FireEvent(null, CoreEventKeys.WiboUpdate, new CommonEventArgs(BaseEventKeys.Protocol, requst));
         }
 
         private void UpdataNick(object parameter)
@@ -455,6 +500,9 @@ namespace SkyDriveCore.ViewModel
             {
                 return;
             }
+            var requst = new UserProtocol.UpdataNickRequst { nick_name = nick };
+            ApplicationService.GetRequstBase(requst);
+            EventDispatcher.FireEvent(requst, CoreEventKeys.UpdataUserNick, new CommonEventArgs(BaseEventKeys.Protocol, requst));
         }
 
         private void GetUserQuestion(object parameter)
@@ -528,25 +576,47 @@ namespace SkyDriveCore.ViewModel
             PopupUtil.Instance.ShowMessageLoading(StringResource.RegisterSucces);
         }
 
+        private void ValiCodeComplete(object sender, CommonEventArgs e)
+        {
+            PopupUtil.Instance.Stop();
+            if (!ProtocolUtil.CheckResponseAndShowErr(e.Get<ResponseBase>(BaseEventKeys.Protocol)))
+            {
+                return;
+            }
+            PopupUtil.Instance.ShowTip(StringResource.ValiCodeSend, 0.9, 3000);
+        }
+
         private void UserInfo(object sender, CommonEventArgs e)
         {
+            ProtocolUtil.CheckResponseAndShowErr(e.Get<UserProtocol.UserInfoResponse>(BaseEventKeys.Protocol));
         }
 
         private void UserSpace(object sender, CommonEventArgs e)
         {
+            ProtocolUtil.CheckResponseAndShowErr(e.Get<UserProtocol.SpaceResponse>(BaseEventKeys.Protocol));
         }
 
         private void UserTakespc(object sender, CommonEventArgs e)
         {
+            ProtocolUtil.CheckResponseAndShowErr(e.Get<UserProtocol.TakespcResponse>(BaseEventKeys.Protocol));
         }
 
         private void Weibo(object sender, CommonEventArgs e)
         {
-
+            if (!ProtocolUtil.CheckResponseAndShowErr(e.Get<UserProtocol.WeiboResponse>(BaseEventKeys.Protocol)))
+            {
+                return;
+            }
+            PopupUtil.Instance.ShowTip(StringResource.SendSucces, 0.9, 3000);
         }
 
         private void UpdataWeibo(object sender, CommonEventArgs e)
         {
+            if (!ProtocolUtil.CheckResponseAndShowErr(e.Get<UserProtocol.UpdataWeiboResponse>(BaseEventKeys.Protocol)))
+            {
+                return;
+            }
+            PopupUtil.Instance.ShowTip(StringResource.SendSucces, 0.9, 3000);
         }
 
         private void ClearUserNameOrPwd(object sender, CommonEventArgs e)
@@ -591,7 +661,13 @@ namespace SkyDriveCore.ViewModel
 
         private void UpdataUserNickComplete(object sender, CommonEventArgs e)
         {
-
+            var response = e.Get<UserProtocol.UpdataNickResponse>(BaseEventKeys.Protocol);
+            if (!ProtocolUtil.CheckResponseAndShowErr(response))
+            {
+                return;
+            }
+            ApplicationDatas.Current.UserInfo.user_name = (sender as UserProtocol.UpdataNickRequst).nick_name;
+            PopupUtil.Instance.ShowTip("修改昵称成功", 0.9, 3000);
         }
 
         private void UpdataUserPasswordComplete(object sender, CommonEventArgs e)
@@ -622,7 +698,12 @@ namespace SkyDriveCore.ViewModel
 
         private void UpdataUserFaceComplete(object sender, CommonEventArgs e)
         {
-            
+            var response = e.Get<UserProtocol.UpdataFaceResponse>(BaseEventKeys.Protocol);
+            if (!ProtocolUtil.CheckResponseAndShowErr(response) || response.data == null)
+            {
+                return;
+            }
+            ApplicationDatas.Current.UserInfo.face = response.data.face_m;
         }
 
         private void UpdataUserPasswordInfo(object sender, CommonEventArgs e)
@@ -673,6 +754,8 @@ namespace SkyDriveCore.ViewModel
             EventDispatcher.RegisterHandler(CoreEventKeys.UserQuestionComplete, UserQuestionComplete);
             EventDispatcher.RegisterHandler(CoreEventKeys.UpdataUserFaceComplete, UpdataUserFaceComplete);
             EventDispatcher.RegisterHandler(SkyDriveEvent.UpdataUserPasswordInfo, UpdataUserPasswordInfo);
+            EventDispatcher.RegisterHandler(CoreEventKeys.MobileValicodeComplete, ValiCodeComplete);
+            EventDispatcher.RegisterHandler(CoreEventKeys.MailValicodeComplete, ValiCodeComplete);
         }
 
         public void StopEventAccept()
@@ -687,6 +770,8 @@ namespace SkyDriveCore.ViewModel
             EventDispatcher.UnRegisterHandler(SkyDriveEvent.ClearUserNameOrPwd, ClearUserNameOrPwd);
             EventDispatcher.UnRegisterHandler(SkyDriveEvent.FriendList, GetFriendList);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.GetFriendListComplete, FriendListComplete);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.MobileValicodeComplete, ValiCodeComplete);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.MailValicodeComplete, ValiCodeComplete);
         }
         #endregion
 

@@ -1,10 +1,11 @@
 namespace ProjectCore.Protocol.UserProtocol
 {
     /// <summary>
-    /// Adds no fields; the request holds only what SkyDriveRequstBase carries.
+    /// The address the code is sent to, on top of what SkyDriveRequstBase carries.
     /// </summary>
     public class MailCodeRequst : SkyDriveRequstBase
     {
+        public string email { get; set; }
     }
 
     public class MailCodeResponse : ResponseBase
