@@ -100,6 +100,21 @@ namespace ProjectCore.Model
             }
         }
 
+        /// <summary>
+        /// Sets ParentFloder on every descendant, recursing through the subfolders' Files, as
+        /// SyncFileInfo.InitChildParent does for the sync tree. Call it after a restore.
+        /// </summary>
+        public void InitChildParent()
+        {
+            if (_filers == null)
+                return;
+            foreach (var file in _filers)
+            {
+                file.ParentFloder = this;
+                if (file is FloderInfo)
+                    (file as FloderInfo).InitChildParent();
+            }
+        }
     }
 
     /// <summary>

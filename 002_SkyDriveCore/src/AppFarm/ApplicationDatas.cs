@@ -296,6 +296,7 @@ namespace SkyDriveCore.AppFarm
                 // Replaced through the setter, which raises the change. A null restore falls back
                 // to the default root on the next read.
                 ApplicationDatas.Current.RootFloder = skyDrive;
+                Current.RootFloder.InitChildParent();
             });
             var syncbox = TombstoneUtil.Restore<SyncFileInfo>(Path.Combine(name, ApplicationConfig.SyncBoxList));
             AppUtil.ExecuteOnUI(() =>

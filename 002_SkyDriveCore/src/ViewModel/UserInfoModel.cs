@@ -42,9 +42,10 @@ namespace SkyDriveCore.ViewModel
         {
             AppUtil.BackgroundAsyn(() =>
             {
-                // Read before InitDatas, so ApplicationTombstone receives the data as it stood
-                // before the reset.
+                // Saved before InitDatas, which clears this same object on the UI thread, so
+                // ApplicationTombstone receives the data as it stood before the reset.
                 ApplicationDatas datas = ApplicationDatas.Current;
+                ApplicationService.ApplicationTombstone(datas);
                 //清空数据
                 ApplicationDatas.InitDatas();
 
@@ -52,7 +53,6 @@ namespace SkyDriveCore.ViewModel
                 IsolatedStorageHelper.Save(ApplicationConfig.CurrentUserName, "");
                 IsolatedStorageHelper.Save(ApplicationConfig.CurrentPassword, "");
                 IsolatedStorageHelper.Save();
-                ApplicationService.ApplicationTombstone(datas);
             }, (o, e) =>
             {
                 // Fired after the stored name and password have been blanked.
