@@ -260,6 +260,18 @@ namespace CloudServer
         #endregion
 
         #region notes
+        /// <summary>Adds a note of account as if it had been saved with note_edit.</summary>
+        public Note AddNote(string account, string content)
+        {
+            lock (Sync)
+            {
+                var n = new Note { Nid = NextId(), UserId = UserByAccount(account).Id, Mark = "1", Content = content, CreateTime = Now() };
+                n.UpdateTime = n.CreateTime;
+                Notes.Add(n);
+                return n;
+            }
+        }
+
         private string NoteApi(Ctx c)
         {
             var me = SessionUser(c);

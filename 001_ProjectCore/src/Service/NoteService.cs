@@ -51,6 +51,8 @@ namespace ProjectCore.Service
             UnRegisterNetService<NoteListRequst, NoteListResponse>(CoreEventKeys.NoteList);
 
             UnRegisterNetService<DeleteNoteRequst, DeleteNoteResponse>(CoreEventKeys.DeletetNote);
+
+            UnRegisterNetService<NoteSearchRequst, NoteSearchResponse>(CoreEventKeys.NoteSearch);
         }
 
         public void StartEvent()

@@ -139,6 +139,7 @@ namespace SkyDriveCore.ViewModel
         /// <param name="p"></param>
         private void GetNoteList(object p)
         {
+            LoginSucced(null, null);
         }
         /// <summary>
         /// 删除笔记
@@ -164,6 +165,8 @@ namespace SkyDriveCore.ViewModel
         /// <param name="p"></param>
         private void GetNoteDetail(object p)
         {
+            FrameworkElement element = (p as ExCommandParameter).Sender as FrameworkElement;
+            NoteDetail(element.DataContext as NoteInfo);
         }
         /// <summary>
         /// 搜索笔记
@@ -220,6 +223,8 @@ namespace SkyDriveCore.ViewModel
         /// <param name="p"></param>
         private void GetMoreNoteList(object p)
         {
+            if (NoteList.Count > 0)
+                RequstNoteList(NoteList[NoteList.Count - 1].nid);
         }
 
         private void NextNote(object p)
@@ -348,6 +353,9 @@ namespace SkyDriveCore.ViewModel
                 return;
             if (response.data == null)
                 return;
+            // A refresh replaces the notes already held; other loads append.
+            if (refresh)
+                ApplicationDatas.Current.NoteList.Clear();
             response.data.ForEach(x =>
             {
                 x.create_time = ConvertHelper.GetTime(x.create_time);
@@ -358,6 +366,7 @@ namespace SkyDriveCore.ViewModel
             // The refresh flag set by RefreshNoteList decides whether the success tip is shown.
             if (refresh)
             {
+                refresh = false;
                 PopupUtil.Instance.ShowTip(StringResource.RefreshOk, 0.9, 3000);
             }
         }
@@ -426,11 +435,16 @@ namespace SkyDriveCore.ViewModel
                 return;
             if (response.data == null)
                 return;
-            // The sender carries the "more" flag that NoteSearch passed through FireEvent.
-            bool more = (bool)sender;
+            // The sender carries the "more" flag that NoteSearch passed through FireEvent; the first
+            // search passes none, and its page replaces the results.
+            bool more = sender != null && (bool)sender;
             if (more&&SearchNoteList!=null)
             {
                 SearchNoteList.AddRange(response.data);
+            }
+            else
+            {
+                SearchNoteList = response.data;
             }
         }
 
