@@ -204,11 +204,15 @@ namespace CloudServer
             }
         }
 
-        private SdFolder AddFolder(User u, int aid, long pid, string name)
+        /// <summary>Puts a new folder into (aid, pid) of the user's drive.</summary>
+        public SdFolder AddFolder(User u, int aid, long pid, string name)
         {
-            var f = new SdFolder { Id = NextId(), Aid = aid, Pid = pid, Name = name, PickCode = NewPickCode(), Time = Now() };
-            u.Folders.Add(f);
-            return f;
+            lock (Sync)
+            {
+                var f = new SdFolder { Id = NextId(), Aid = aid, Pid = pid, Name = name, PickCode = NewPickCode(), Time = Now() };
+                u.Folders.Add(f);
+                return f;
+            }
         }
 
         public string DownloadUrl(SdFile f)

@@ -132,11 +132,16 @@ namespace SkyDriveCore.Manage
             }
 
             FloderInfo floderinfo = response.data.ChangeToFloder();
-            // Only the name is copied, and only when the reply is for the same folder that sent
-            // the request.
+            // A rename (the reply is for the folder that sent the request) copies only the name.
+            // A created folder, sent without an id, is added from the reply to its parent's list.
             if (fileinfo.Id == floderinfo.Id)
             {
                 fileinfo.Name = floderinfo.Name;
+            }
+            else if (fileinfo.ParentFloder != null)
+            {
+                floderinfo.ParentFloder = fileinfo.ParentFloder;
+                fileinfo.ParentFloder.Files.Add(floderinfo);
             }
         }
 
@@ -151,7 +156,7 @@ namespace SkyDriveCore.Manage
                 return;
             }
 
-            DestroyFolderResponse response = e.Get<DestroyFolderResponse>(BaseEventKeys.Protocol);
+            MoveFolderResponse response = e.Get<MoveFolderResponse>(BaseEventKeys.Protocol);
             if (response == null)
             {
                 return;
@@ -162,7 +167,7 @@ namespace SkyDriveCore.Manage
             {
                 if (string.IsNullOrEmpty(response.error))
                 {
-                    PopupUtil.Instance.ShowTip(StringResource.DelFail, 0.9, 3000);
+                    PopupUtil.Instance.ShowTip(StringResource.MoveFail, 0.9, 3000);
                 }
                 else
                 {
@@ -171,7 +176,7 @@ namespace SkyDriveCore.Manage
             }
             else
             {
-                PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
+                PopupUtil.Instance.ShowTip(StringResource.MoveSucces, 0.9, 3000);
                 FloderInfo info = sender as FloderInfo;
                 if (info == null)
                 {
@@ -191,6 +196,32 @@ namespace SkyDriveCore.Manage
         /// </summary>
         private void FolderDelete(object sender, CommonEventArgs e)
         {
+            if (e == null)
+            {
+                return;
+            }
+            DestroyFolderResponse response = e.Get<DestroyFolderResponse>(BaseEventKeys.Protocol);
+            if (response == null)
+            {
+                return;
+            }
+            // The folder already left its parent's list when the request was fired; only the tip
+            // is left to show, as for a file.
+            if (response.state == false)
+            {
+                if (string.IsNullOrEmpty(response.error))
+                {
+                    PopupUtil.Instance.ShowTip(StringResource.DelFail, 0.9, 3000);
+                }
+                else
+                {
+                    PopupUtil.Instance.ShowTip(response.error, 0.9, 3000);
+                }
+            }
+            else
+            {
+                PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
+            }
         }
 
         /// <summary>
@@ -507,17 +538,85 @@ namespace SkyDriveCore.Manage
 
         private void FileMove(object sender, CommonEventArgs e)
         {
-
+            if (e == null)
+            {
+                return;
+            }
+            SdFileInfo info = sender as SdFileInfo;
+            FileMoveResponse response = e.Get<FileMoveResponse>(BaseEventKeys.Protocol);
+            if (response == null || info == null)
+            {
+                return;
+            }
+            if (string.IsNullOrEmpty(response.error) == false)
+            {
+                PopupUtil.Instance.ShowTip(response.error, 0.9, 3000);
+                return;
+            }
+            // A moved file keeps its id and a copy gets a new one, so a reply holding the file's
+            // id is a move: the file leaves its folder's list. A copied file stays.
+            if (response.data != null && response.data.Exists(x => x.Id == info.Id))
+            {
+                PopupUtil.Instance.ShowTip(StringResource.MoveSucces, 0.9, 3000);
+                if (info.ParentFloder != null)
+                {
+                    info.ParentFloder.Files.Remove(info);
+                }
+            }
+            else
+            {
+                PopupUtil.Instance.ShowTip(StringResource.CopySucces, 0.9, 3000);
+            }
         }
 
         private void FileSearch(object sender, CommonEventArgs e)
         {
-
+            if (e == null)
+            {
+                return;
+            }
+            SdFileInfo info = sender as SdFileInfo;
+            SearchResponse response = e.Get<SearchResponse>(BaseEventKeys.Protocol);
+            if (response == null || info == null)
+            {
+                return;
+            }
+            if (string.IsNullOrEmpty(response.error) == false)
+            {
+                PopupUtil.Instance.ShowTip(response.error, 0.9, 3000);
+                return;
+            }
+            // The results are shown as a folder named by the search text, under the folder the
+            // search started from (FilerSearch set it as the file's parent), so Back returns there.
+            FloderInfo floder = new FloderInfo() { Name = info.Name, ParentFloder = info.ParentFloder, Files = new ObservableCollection<FileInfoBase<FloderInfo>>() };
+            foreach (var file in response.data)
+            {
+                file.ParentFloder = floder;
+                floder.Files.Add(file);
+            }
+            EventDispatcher.FireEvent(floder, CoreEventKeys.GetFloderData, null);
         }
 
         private void FileRenew(object sender, CommonEventArgs e)
         {
-
+            if (e == null)
+            {
+                return;
+            }
+            SdFileInfo info = sender as SdFileInfo;
+            RenewResponse response = e.Get<RenewResponse>(BaseEventKeys.Protocol);
+            if (response == null || info == null)
+            {
+                return;
+            }
+            if (string.IsNullOrEmpty(response.error) == false)
+            {
+                PopupUtil.Instance.ShowTip(response.error, 0.9, 3000);
+                return;
+            }
+            PopupUtil.Instance.ShowTip(StringResource.CopySucces, 0.9, 3000);
+            // The copy is shown by reloading the first page of the file's folder.
+            EventDispatcher.FireEvent(info.ParentFloder, CoreEventKeys.RequestFileListData, null);
         }
 
         private void RecycleBin(object sender, CommonEventArgs e)

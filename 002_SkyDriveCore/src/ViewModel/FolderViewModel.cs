@@ -122,20 +122,27 @@ namespace SkyDriveCore.ViewModel
         #region  ActionMothed
         //MyTap
 
+        // Each area tap opens that area's top folder the way ItemTap opens a folder. My files is
+        // the root itself (area 1).
         private void MyFilesTapd(Object p)
         {
+            GetFloderData(ApplicationDatas.Current.RootFloder);
         }
         private void MyDoumentTapd(Object p)
         {
+            GetFloderData(GetAreaFloder("2"));
         }
         private void MyAlbumTapd(Object p)
         {
+            GetFloderData(GetAreaFloder("3"));
         }
         private void MyMusicTapd(Object p)
         {
+            GetFloderData(GetAreaFloder("4"));
         }
         private void MyVideoTapd(Object p)
         {
+            GetFloderData(GetAreaFloder("9"));
         }
         private void SyncBoxTapd(Object p)
         {
@@ -196,6 +203,7 @@ namespace SkyDriveCore.ViewModel
             request.user_id = ApplicationDatas.Current.UserInfo.user_id;
             request.aid = file.TypeId;
             request.pid = file.ParentId;
+            request.name = file.Name;
             EventDispatcher.FireEvent(file, CoreEventKeys.FolderUpdate, new CommonEventArgs(BaseEventKeys.Protocol, request));
 
 
@@ -213,7 +221,7 @@ namespace SkyDriveCore.ViewModel
             request.aid = file.TypeId;
             request.cid = file.Id;
             request.pid = file.ParentId;
-            request.name = file.Name + "1";
+            request.name = file.Name;
             EventDispatcher.FireEvent(file, CoreEventKeys.FolderUpdate, new CommonEventArgs(BaseEventKeys.Protocol, request));
         }
         private void FolderDelete(Object parameter)
@@ -258,7 +266,9 @@ namespace SkyDriveCore.ViewModel
             request.user_id = ApplicationDatas.Current.UserInfo.user_id;
             request.aid = file.TypeId;
             request.cid = file.Id;
-            EventDispatcher.FireEvent(null, CoreEventKeys.FolderMove, new CommonEventArgs(BaseEventKeys.Protocol, request));
+            request.to_aid = "2";
+            request.to_cid = "0";
+            EventDispatcher.FireEvent(file, CoreEventKeys.FolderMove, new CommonEventArgs(BaseEventKeys.Protocol, request));
         }
 
         private void Refresh(Object parameter)
@@ -392,10 +402,7 @@ namespace SkyDriveCore.ViewModel
         {
             object obj = (parameter as ExCommandParameter).Sender;
             FloderInfo floderInfo = ((obj as FrameworkElement).DataContext as FloderInfo);
-            FolderRequest request = new FolderRequest();
-            request.source = ApplicationDatas.Current.UserInfo.resource;
-            request.user_id = ApplicationDatas.Current.UserInfo.user_id;
-            EventDispatcher.FireEvent(null, CoreEventKeys.FolderList, new CommonEventArgs(BaseEventKeys.Protocol, request));
+            RequestFloderData(floderInfo, 20);
         }
         private void FilerUpdata(Object parameter)
         {
@@ -406,7 +413,7 @@ namespace SkyDriveCore.ViewModel
             }
             UpdataRequest request = new UpdataRequest();
             request.file_id = file.Id;
-            request.file_name = file.Name + "1";
+            request.file_name = file.Name;
             request.file_desc = file.file_description;
             request.aid = file.area_id;
             request.cid = file.category_id;
@@ -537,7 +544,9 @@ namespace SkyDriveCore.ViewModel
             // The search always asks for the first page of 20 results.
             request.limit = 20;
             request.offset = 0;
-            request.search_value = "";
+            request.search_value = file.Name;
+            // FileSearch shows the results as a folder under the one shown now, so Back returns.
+            file.ParentFloder = Floder;
             EventDispatcher.FireEvent(file, CoreEventKeys.FileSearch, new CommonEventArgs(BaseEventKeys.Protocol, request));
 
         }
@@ -987,6 +996,18 @@ namespace SkyDriveCore.ViewModel
             }
         }
         /// <summary>
+        /// The top folder of an area (its aid, cid "0") as the root listing holds it; null while the
+        /// root has not been listed.
+        /// </summary>
+        private FloderInfo GetAreaFloder(string aid)
+        {
+            if (ApplicationDatas.Current.RootFloder.Files == null)
+            {
+                return null;
+            }
+            return ApplicationDatas.Current.RootFloder.Files.FirstOrDefault(x => x is FloderInfo && (x as FloderInfo).TypeId == aid && x.Id == "0") as FloderInfo;
+        }
+        /// <summary>
         /// Opens a folder as the current one. A folder that already has Files is shown from memory
         /// with no request. Only a folder whose Files is null is fetched, and Floder is switched
         /// before the data arrives.
@@ -1087,6 +1108,13 @@ namespace SkyDriveCore.ViewModel
             DeleteFolder = new ActionCommand<Object>((p) => FolderDelete(p));
             ShareFolder = new ActionCommand<Object>((p) => FolderShare(p));
             MoveFolder = new ActionCommand<Object>((p) => FolderMove(p));
+            MyFilesTap = new ActionCommand<Object>((p) => MyFilesTapd(p));
+            MyDoumentTap = new ActionCommand<Object>((p) => MyDoumentTapd(p));
+            MyAlbumTap = new ActionCommand<Object>((p) => MyAlbumTapd(p));
+            MyMusicTap = new ActionCommand<Object>((p) => MyMusicTapd(p));
+            MyVideoTap = new ActionCommand<Object>((p) => MyVideoTapd(p));
+            SyncBoxTap = new ActionCommand<Object>((p) => SyncBoxTapd(p));
+            ViewImage = new ActionCommand<Object>((p) => ViewImageClick((p as ExCommandParameter).Parameter, null));
             RefreshListData = new ActionCommand<object>((p) => Refresh(p));
             Back = new ActionCommand<object>((p) => GoBack(p));
             MoreData = new ActionCommand<object>((p) => GetMoreData(p));
