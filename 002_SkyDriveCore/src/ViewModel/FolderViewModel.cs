@@ -1122,7 +1122,6 @@ namespace SkyDriveCore.ViewModel
             MoreData = new ActionCommand<object>((p) => GetMoreData(p));
             DeleteCommand = new ActionCommand<object>((p) => DeleteItem(p));
             ShareToFriendCommand = new ActionCommand<object>((p) => ShareToFriend(p));
-            SyncBoxTap = new ActionCommand<object>(p => { SyncBoxTapd(p); });
         }
         public void RegisterFileCommand()
         {
