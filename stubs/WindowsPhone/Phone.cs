@@ -59,6 +59,19 @@ namespace Microsoft.Phone.Controls
         }
     }
 
+    /// <summary>Toolkit context-menu item (no menu is drawn here).</summary>
+    public class MenuItem : Control
+    {
+        public object Header { get; set; }
+        public event RoutedEventHandler Click;
+
+        public void RaiseClick()
+        {
+            RoutedEventHandler h = Click;
+            if (h != null) h(this, new RoutedEventArgs { OriginalSource = this });
+        }
+    }
+
     public class PerformanceProgressBar : Control
     {
         public bool IsIndeterminate { get; set; }
