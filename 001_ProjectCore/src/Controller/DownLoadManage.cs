@@ -199,7 +199,7 @@ namespace ProjectCore.Controller
             {
                 ProjectDatas.Current.DownLoadComplete.Remove(item);
                 ProjectDatas.Current.DownLoadData.Remove(item);
-                EventDispatcher.FireEvent(item, CoreEventKeys.DeleteDownLoadedFile, null);
+                EventDispatcher.FireEvent(item, CoreEventKeys.DeleteDownLoadedFile, new CommonEventArgs(CoreConfig.DownloadItem, item));
             }
             else
             {
@@ -306,7 +306,11 @@ namespace ProjectCore.Controller
 
         public void ReDownLoad(object sender, CommonEventArgs e)
         {
+            if (e == null)
+                return;
 
+            var item = e.Get<DownLoadItem>(CoreConfig.DownloadItem);
+            ReDownLoad(item);
         }
 
         public void ReDownLoad()

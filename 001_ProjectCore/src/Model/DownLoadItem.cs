@@ -226,6 +226,9 @@ namespace ProjectCore.Model {
 		}
 
 		public void ReDownLoad() {
+			DeleteFile();
+			receivedbytes = 0;
+			Start();
 		}
 
 		public void Stop() {
@@ -267,13 +270,13 @@ namespace ProjectCore.Model {
 			}
 			bool success = true;
 			try {
-				if (store.FileExists(Target)) {
-					store.DeleteFile(Target);
+				if (store.FileExists(Target.Replace('\\', '/'))) {
+					store.DeleteFile(Target.Replace('\\', '/'));
 				}
 			} catch (Exception) {
 			}
 			try {
-				store.MoveFile(Source, Target);
+				store.MoveFile(Source.Replace('\\', '/'), Target.Replace('\\', '/'));
 				success = true;
 			} catch (Exception) {
 				success = false;
@@ -291,8 +294,8 @@ namespace ProjectCore.Model {
 			// Both deletes share one try, so if deleting BuffingPath throws, SavePath is not
 			// deleted.
 			try {
-				store.DeleteFile(BuffingPath);
-				store.DeleteFile(SavePath);
+				store.DeleteFile(BuffingPath.Replace('\\', '/'));
+				store.DeleteFile(SavePath.Replace('\\', '/'));
 			} catch (Exception) {
 			}
 		}
@@ -389,7 +392,7 @@ namespace ProjectCore.Model {
 				// Resume relies on the file length: an existing file's length becomes
 				// receivedbytes, and writing continues at its end. The int cast limits this to
 				// files under 2 GB.
-				string path = string.IsNullOrEmpty(BuffingPath) ? SavePath : BuffingPath;
+				string path = (string.IsNullOrEmpty(BuffingPath) ? SavePath : BuffingPath).Replace('\\', '/');
 				if (store.FileExists(path)) {
 					fs = (IsolatedStorageFileStream)store.OpenFile(path, FileMode.Open, FileAccess.Write);
 					receivedbytes = (int)fs.Length;

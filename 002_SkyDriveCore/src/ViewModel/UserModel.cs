@@ -292,6 +292,11 @@ namespace SkyDriveCore.ViewModel
 
                 f.CreateDirectory(Path.Combine(name, ApplicationConfig.SyncFileDirectory));
                 f.CreateDirectory(Path.Combine(name, CoreConfig.DownloadBuffingFolder));
+                f.CreateDirectory(Path.Combine(name, ApplicationConfig.MyFileDirectory));
+                f.CreateDirectory(Path.Combine(name, ApplicationConfig.MyDocumentDirectory));
+                f.CreateDirectory(Path.Combine(name, ApplicationConfig.MyPictureDirectory));
+                f.CreateDirectory(Path.Combine(name, ApplicationConfig.MyMusicDirectory));
+                f.CreateDirectory(Path.Combine(name, ApplicationConfig.MyVideoDirectory));
             }
         }
 
