@@ -264,16 +264,15 @@ namespace ProjectCore.Model
             if (request == null)
                 Initialize();
 
+            // Set before the worker runs, so the queue sees this item as uploading at once.
+            Status = UpLoadStaus.Uploading;
+
             BackgroundWorker bw = new BackgroundWorker();
 
             bw.DoWork += (s, e) =>
                 {
                     try
                     {
-                        // This runs on the worker thread. The notifications still reach the UI
-                        // thread through NotifyPropertyChanged.
-                        Status = UpLoadStaus.Uploading;
-
                         string boundary = "----------------------------" + DateTime.Now.Ticks.ToString("x");
 
                         request.ContentType = "multipart/form-data; boundary=" + boundary;
@@ -326,8 +325,10 @@ namespace ProjectCore.Model
                     catch (Exception ex)
                     {
                         // Any exception while building the body, including a null request or
-                        // stream, ends as Failed and raises no event.
+                        // stream, ends as Failed and raises only Stoped.
                         Status = UpLoadStaus.Failed;
+                        if (Stoped != null)
+                            Stoped(this);
                     }
                 };
 
@@ -436,6 +437,8 @@ namespace ProjectCore.Model
                 Status = UpLoadStaus.Failed;
                 e.ToString();
             }
+            if (Stoped != null)
+                Stoped(this);
         }
       
     }

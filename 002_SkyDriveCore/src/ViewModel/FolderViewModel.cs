@@ -784,6 +784,17 @@ namespace SkyDriveCore.ViewModel
 
             });
         }
+        private void UploadComplete(object sender, CommonEventArgs e)
+        {
+            // UploadComplete comes twice for one finished upload; only the one carrying the item
+            // reloads, and only when no other upload is running, so reloads do not overlap. The
+            // first page of the folder on show is reloaded on the UI thread.
+            if (e == null || e.Get<UploadItem>(CoreConfig.UploadItem) == null || ProjectCore.Controller.UploadManage.Current.IsTaskUploding())
+            {
+                return;
+            }
+            AppUtil.ExecuteOnUI(() => RequestFileListData(Floder, e));
+        }
         private void SaveFileShare(object sender, CommonEventArgs e)
         {
 
@@ -1040,6 +1051,7 @@ namespace SkyDriveCore.ViewModel
             EventDispatcher.RegisterHandler(CoreEventKeys.FileDestroySuccessful, NotifyDeleteFile);
             EventDispatcher.RegisterHandler(CoreEventKeys.UpdataFloderData, UpdataFloderData);
             EventDispatcher.RegisterHandler(CoreEventKeys.DownloadComplete, DownloadComplete);
+            EventDispatcher.RegisterHandler(CoreEventKeys.UploadComplete, UploadComplete);
             EventDispatcher.RegisterHandler(CoreEventKeys.SaveFileShare, SaveFileShare);
             EventDispatcher.RegisterHandler(CoreEventKeys.GobackReadData, GobackReadData);
             EventDispatcher.RegisterHandler(CoreEventKeys.RequestFileListData, RequestFileListData);
@@ -1063,6 +1075,7 @@ namespace SkyDriveCore.ViewModel
             EventDispatcher.UnRegisterHandler(CoreEventKeys.FileDestroySuccessful, NotifyDeleteFile);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.UpdataFloderData, UpdataFloderData);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.DownloadComplete, DownloadComplete);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.UploadComplete, UploadComplete);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.SaveFileShare, SaveFileShare);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.GobackReadData, GobackReadData);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.RequestFileListData, RequestFileListData);
