@@ -136,7 +136,7 @@ namespace SkyDrive.Tests
             Run(sync.DownloadFile, file);
             Assert.True(AppHost.WaitFor(() => ApplicationDatas.Current.DownLoadComplete.Any(d => d.Id == file.Id)));
             Assert.True(AppHost.WaitFor(() => file.IsDownload));
-            string path = ApplicationService.GetFileSavePath(file);
+            string path = ApplicationService.GetFileSavePath(file).Replace("\\", "/");
             using (var store = IsolatedStorageFile.GetUserStoreForApplication())
             using (var stream = store.OpenFile(path, FileMode.Open, FileAccess.Read))
             using (var copy = new MemoryStream())
