@@ -637,107 +637,36 @@ namespace SkyDriveCore.Manage
 
         private void FileRevert(object sender, CommonEventArgs e)
         {
-            if (e == null)
-            {
-                return;
-            }
-            ProjectCore.Protocol.SkyDriveProtocol.RevertResponse response = e.Get<ProjectCore.Protocol.SkyDriveProtocol.RevertResponse>(BaseEventKeys.Protocol);
-            if (response == null)
-            {
-                return;
-            }
-            if (response.state == false)
-            {
-                if (string.IsNullOrEmpty(response.error))
-                {
-                    PopupUtil.Instance.ShowTip(StringResource.DelFail, 0.9, 3000);
-                }
-                else
-                {
-                    PopupUtil.Instance.ShowTip(response.error, 0.9, 3000);
-                }
-            }
-            else
-            {
-                PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
-                SdFileInfo fileinfo = sender as SdFileInfo;
-                if (fileinfo == null)
-                {
-                    return;
-                }
-                ApplicationDatas.Current.RecycleBinList.Remove(fileinfo);
-            }
+            RecycleBinItemComplete(sender, e == null ? null : e.Get<ProjectCore.Protocol.SkyDriveProtocol.RevertResponse>(BaseEventKeys.Protocol));
         }
 
         private void Purge(object sender, CommonEventArgs e)
         {
-            if (e == null)
-            {
-                return;
-            }
-            ProjectCore.Protocol.SkyDriveProtocol.RecycleBin.DelResponse response = e.Get<ProjectCore.Protocol.SkyDriveProtocol.RecycleBin.DelResponse>(BaseEventKeys.Protocol);
+            RecycleBinItemComplete(sender, e == null ? null : e.Get<ProjectCore.Protocol.SkyDriveProtocol.RecycleBin.DelResponse>(BaseEventKeys.Protocol));
+        }
+
+        /// <summary>
+        /// A reverted or purged item leaves the recycle-bin list, with the delete tips.
+        /// </summary>
+        private void RecycleBinItemComplete(object sender, ProjectCore.Protocol.ResponseBase response)
+        {
             if (response == null)
             {
                 return;
             }
             if (response.state == false)
             {
-                if (string.IsNullOrEmpty(response.error))
-                {
-                    PopupUtil.Instance.ShowTip(StringResource.DelFail, 0.9, 3000);
-                }
-                else
-                {
-                    PopupUtil.Instance.ShowTip(response.error, 0.9, 3000);
-                }
+                PopupUtil.Instance.ShowTip(string.IsNullOrEmpty(response.error) ? StringResource.DelFail : response.error, 0.9, 3000);
+                return;
             }
-            else
-            {
-                PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
-                SdFileInfo fileinfo = sender as SdFileInfo;
-                if (fileinfo == null)
-                {
-                    return;
-                }
-                ApplicationDatas.Current.RecycleBinList.Remove(fileinfo);
-            }
+            PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
+            ApplicationDatas.Current.RecycleBinList.Remove(sender as SdFileInfo);
         }
 
         private void UnionDel(object sender, CommonEventArgs e)
         {
-            if (e == null)
-            {
-                return;
-            }
-            ProjectCore.Protocol.SkyDriveProtocol.DestroyAllResponse response = e.Get<ProjectCore.Protocol.SkyDriveProtocol.DestroyAllResponse>(BaseEventKeys.Protocol);
-            if (response == null)
-            {
-                return;
-            }
-            if (response.state == false)
-            {
-                if (string.IsNullOrEmpty(response.error))
-                {
-                    PopupUtil.Instance.ShowTip(StringResource.DelFail, 0.9, 3000);
-                }
-                else
-                {
-                    PopupUtil.Instance.ShowTip(response.error, 0.9, 3000);
-                }
-            }
-            else
-            {
-                PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
-                SdFileInfo fileinfo = sender as SdFileInfo;
-                if (fileinfo == null)
-                {
-                    return;
-                }
-                if (fileinfo.ParentFloder != null)
-                {
-                    fileinfo.ParentFloder.Files.Remove(fileinfo);
-                }
-            }
+            // DestroyAllResponse is a DestroyResponse, so the file delete handler serves it.
+            FileDelete(sender, e);
         }
         #endregion
 

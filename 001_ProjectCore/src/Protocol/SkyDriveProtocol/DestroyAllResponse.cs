@@ -1,10 +1,9 @@
-using System.Collections.Generic;
-using ProjectCore.Model;
-
 namespace ProjectCore.Protocol.SkyDriveProtocol
 {
-    public class DestroyAllResponse : ResponseBase
+    /// <summary>
+    /// The same reply as a file delete: the deleted items as ItemInfo.
+    /// </summary>
+    public class DestroyAllResponse : File.DestroyResponse
     {
-        public List<ItemInfo> data { get; set; }
     }
 }
