@@ -196,32 +196,28 @@ namespace SkyDriveCore.Manage
         /// </summary>
         private void FolderDelete(object sender, CommonEventArgs e)
         {
-            if (e == null)
-            {
-                return;
-            }
-            DestroyFolderResponse response = e.Get<DestroyFolderResponse>(BaseEventKeys.Protocol);
-            if (response == null)
-            {
-                return;
-            }
             // The folder already left its parent's list when the request was fired; only the tip
             // is left to show, as for a file.
+            ShowDeleteTip(e == null ? null : e.Get<DestroyFolderResponse>(BaseEventKeys.Protocol));
+        }
+
+        /// <summary>
+        /// The delete tips: the server's error, or the default failure text, or success. Returns
+        /// true on success.
+        /// </summary>
+        private bool ShowDeleteTip(ProjectCore.Protocol.ResponseBase response)
+        {
+            if (response == null)
+            {
+                return false;
+            }
             if (response.state == false)
             {
-                if (string.IsNullOrEmpty(response.error))
-                {
-                    PopupUtil.Instance.ShowTip(StringResource.DelFail, 0.9, 3000);
-                }
-                else
-                {
-                    PopupUtil.Instance.ShowTip(response.error, 0.9, 3000);
-                }
+                PopupUtil.Instance.ShowTip(string.IsNullOrEmpty(response.error) ? StringResource.DelFail : response.error, 0.9, 3000);
+                return false;
             }
-            else
-            {
-                PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
-            }
+            PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
+            return true;
         }
 
         /// <summary>
@@ -637,30 +633,20 @@ namespace SkyDriveCore.Manage
 
         private void FileRevert(object sender, CommonEventArgs e)
         {
-            RecycleBinItemComplete(sender, e == null ? null : e.Get<ProjectCore.Protocol.SkyDriveProtocol.RevertResponse>(BaseEventKeys.Protocol));
+            // A reverted item leaves the recycle-bin list.
+            if (ShowDeleteTip(e == null ? null : e.Get<ProjectCore.Protocol.SkyDriveProtocol.RevertResponse>(BaseEventKeys.Protocol)))
+            {
+                ApplicationDatas.Current.RecycleBinList.Remove(sender as SdFileInfo);
+            }
         }
 
         private void Purge(object sender, CommonEventArgs e)
         {
-            RecycleBinItemComplete(sender, e == null ? null : e.Get<ProjectCore.Protocol.SkyDriveProtocol.RecycleBin.DelResponse>(BaseEventKeys.Protocol));
-        }
-
-        /// <summary>
-        /// A reverted or purged item leaves the recycle-bin list, with the delete tips.
-        /// </summary>
-        private void RecycleBinItemComplete(object sender, ProjectCore.Protocol.ResponseBase response)
-        {
-            if (response == null)
+            // A purged item leaves the recycle-bin list.
+            if (ShowDeleteTip(e == null ? null : e.Get<ProjectCore.Protocol.SkyDriveProtocol.RecycleBin.DelResponse>(BaseEventKeys.Protocol)))
             {
-                return;
+                ApplicationDatas.Current.RecycleBinList.Remove(sender as SdFileInfo);
             }
-            if (response.state == false)
-            {
-                PopupUtil.Instance.ShowTip(string.IsNullOrEmpty(response.error) ? StringResource.DelFail : response.error, 0.9, 3000);
-                return;
-            }
-            PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
-            ApplicationDatas.Current.RecycleBinList.Remove(sender as SdFileInfo);
         }
 
         private void UnionDel(object sender, CommonEventArgs e)
