@@ -17,6 +17,15 @@ namespace ProjectBase.Util
             return path.Replace('\\', '/').TrimStart('/');
         }
 
+        private static void CreateParent(IsolatedStorageFile store, string p)
+        {
+            string dir = Path.GetDirectoryName(p);
+            if (!string.IsNullOrEmpty(dir) && !store.DirectoryExists(dir))
+            {
+                store.CreateDirectory(dir);
+            }
+        }
+
         /// <summary>
         /// Writes content as UTF-8, creating the parent folders. An existing file is replaced when
         /// overwrite is true and left alone otherwise.
@@ -32,11 +41,7 @@ namespace ProjectBase.Util
                     {
                         return;
                     }
-                    string dir = Path.GetDirectoryName(p);
-                    if (!string.IsNullOrEmpty(dir) && !store.DirectoryExists(dir))
-                    {
-                        store.CreateDirectory(dir);
-                    }
+                    CreateParent(store, p);
                     using (IsolatedStorageFileStream stream = store.OpenFile(p, FileMode.Create, FileAccess.Write))
                     using (StreamWriter writer = new StreamWriter(stream, new UTF8Encoding(false)))
                     {
@@ -91,11 +96,7 @@ namespace ProjectBase.Util
             {
                 using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
                 {
-                    string dir = Path.GetDirectoryName(p);
-                    if (!string.IsNullOrEmpty(dir) && !store.DirectoryExists(dir))
-                    {
-                        store.CreateDirectory(dir);
-                    }
+                    CreateParent(store, p);
                     using (IsolatedStorageFileStream stream = store.OpenFile(p, FileMode.Append, FileAccess.Write))
                     using (StreamWriter writer = new StreamWriter(stream, new UTF8Encoding(false)))
                     {

@@ -127,7 +127,7 @@ namespace SkyDriveCore.Manage
             EventDispatcher.UnRegisterHandler(CoreEventKeys.WiboUpdateComplete, UpdataWeibo);
 	    }
         /// <summary>
-        /// Creates the user root with its sync-file, download-buffer and save subfolders. An existing
+        /// Creates the user root with its sync-file and download-buffer subfolders. An existing
         /// root returns early, so subfolders missing under it are not added.
         /// </summary>
         void CreateUserFloder(string name)
@@ -141,11 +141,6 @@ namespace SkyDriveCore.Manage
                 file.CreateDirectory(name);
                 file.CreateDirectory(Path.Combine(name,ApplicationConfig.SyncFileDirectory));
                 file.CreateDirectory(Path.Combine(name, CoreConfig.DownloadBuffingFolder));
-                file.CreateDirectory(Path.Combine(name, ApplicationConfig.MyFileDirectory));
-                file.CreateDirectory(Path.Combine(name, ApplicationConfig.MyDocumentDirectory));
-                file.CreateDirectory(Path.Combine(name, ApplicationConfig.MyPictureDirectory));
-                file.CreateDirectory(Path.Combine(name, ApplicationConfig.MyMusicDirectory));
-                file.CreateDirectory(Path.Combine(name, ApplicationConfig.MyVideoDirectory));
             }
         }
     }
