@@ -75,7 +75,7 @@ namespace SkyDrive.Tests
         }
 
         [Fact]
-        public void AddNewDataPagesPastTwentyAndStopsAtTotal()
+        public void AddNewDataPagesPastTwentyStopsAtTotalAndRefreshReplaces()
         {
             string account = AppHost.NewAccount();
             AppHost.Server.SetSyncBoxActivated(account, true);
@@ -91,6 +91,12 @@ namespace SkyDrive.Tests
             Assert.Equal(Enumerable.Range(0, 25).Select(i => "f" + i.ToString("00") + ".txt"), root.Files.Select(f => f.Name));
             Run(sync.AddNewData, null);
             Assert.False(AppHost.WaitFor(() => root.Files.Count != 25, 1500));
+
+            Run(sync.Refresh, null);
+            Assert.True(AppHost.WaitPopup(StringResource.RefreshOk));
+            string[] names = null;
+            AppHost.UI(() => names = root.Files.Select(f => f.Name).ToArray());
+            Assert.Equal(Enumerable.Range(0, 25).Select(i => "f" + i.ToString("00") + ".txt"), names);
         }
 
         [Fact]
@@ -190,6 +196,7 @@ namespace SkyDrive.Tests
             Run(sync.Refresh, null);
             Assert.True(AppHost.WaitPopup(StringResource.SyncBoxNotActivate));
             Assert.Null(ApplicationDatas.Current.SyncRoot.Files);
+            Assert.False(ApplicationDatas.Current.Setting.IsActivatedSyncBox);
         }
     }
 }

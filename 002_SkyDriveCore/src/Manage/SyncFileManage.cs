@@ -82,7 +82,7 @@ namespace SkyDriveCore.Manage
             }
 
             // Any reply without a network error marks the box as activated before the body is
-            // parsed. A 901 reply below does not clear this flag.
+            // parsed. A 901 reply below clears it again, with the folder's Refresh flag.
             ApplicationDatas.Current.Setting.IsActivatedSyncBox = true;
             CommonEventArgs args = e;
             AppUtil.BackgroundAsyn(() =>
@@ -94,6 +94,8 @@ namespace SkyDriveCore.Manage
                 {
                     if (response == null || response.errno == "901")
                     {
+                        ApplicationDatas.Current.Setting.IsActivatedSyncBox = false;
+                        fileInfo.Refresh = false;
                         PopupUtil.Instance.ShowTip(StringResource.SyncBoxNotActivate);
                         return;
                     }
@@ -131,13 +133,13 @@ namespace SkyDriveCore.Manage
                 {
                     if (fileInfo.Files == null)
                         fileInfo.Files = new ObservableCollection<SyncFileInfo>();
+                    // A refresh's reply replaces the rows shown; a next page's reply is appended.
                     if (fileInfo.Refresh)
                     {
                         PopupUtil.Instance.ShowTip(StringResource.RefreshOk);
                         fileInfo.Refresh = false;
+                        fileInfo.Files.Clear();
                     }
-                    // New rows are appended rather than replacing the existing ones, so each reply
-                    // adds to what is already shown.
                     fileInfo.Files.AddRange(list);
                 });
                 SetDownload(list);
