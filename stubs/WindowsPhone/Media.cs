@@ -47,6 +47,17 @@ namespace System.Windows.Media
         }
     }
 
+    public sealed class TranslateTransform : Transform
+    {
+        public double X { get; set; }
+        public double Y { get; set; }
+
+        public override Point Transform(Point point)
+        {
+            return new Point(point.X + X, point.Y + Y);
+        }
+    }
+
     public sealed class RotateTransform : Transform
     {
         public double Angle { get; set; }

@@ -98,6 +98,24 @@ namespace SkyDrive.Tests
             });
         }
 
+        [Fact]
+        public void BackWithATipOpenOnAPageIsCancelledAndClosesIt()
+        {
+            LaunchAtLogin();
+            var util = PopupUtil.Instance;
+            AppHost.UI(() => util.ShowTip("tip back", 0.9, 60000));
+            Assert.True(AppHost.WaitPopup("tip back"));
+            AppHost.UI(() =>
+            {
+                var page = (PhoneApplicationPage)AppHost.Frame.Content;
+                var tip = util.popup;
+                Assert.True(page.RaiseBackKeyPress());
+                Assert.False(tip.IsOpen);
+                Assert.Null(util.popup);
+                Assert.False(page.RaiseBackKeyPress());
+            });
+        }
+
         // ---- Emoticon text and message bubbles
 
         [Fact]
@@ -293,6 +311,15 @@ namespace SkyDrive.Tests
                 Assert.NotNull(timer);
                 timer.Dispose();
             });
+        }
+
+        [Fact]
+        public void ScrollTextBlockShowsALongTextAndMovesIt()
+        {
+            ScrollTextBlock block = null;
+            AppHost.UI(() => block = new ScrollTextBlock { Width = 200, FontSize = 20, Text = "a title far too long" });
+            Assert.Equal("a title far too long", block.textBlock.Text);
+            Assert.True(AppHost.WaitFor(() => block.textBlock.RenderTransform is TranslateTransform move && move.X <= -3, 3000));
         }
 
         [Fact]

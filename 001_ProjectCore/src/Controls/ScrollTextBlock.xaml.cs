@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Threading;
 using System.Threading;
 using System.Windows.Controls;
+using System.Windows.Media;
 namespace ProjectCore.Controls
 {
     public partial class ScrollTextBlock : UserControl
@@ -31,6 +32,7 @@ namespace ProjectCore.Controls
         private static void OnTextPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             ScrollTextBlock stb = d as ScrollTextBlock;
+            stb.textBlock.Text = stb.Text;
             stb.StartScroll();
         }
 
@@ -57,8 +59,19 @@ namespace ProjectCore.Controls
         /// System.Threading.Timer calls this on a pool thread, not on the UI thread.
         /// </summary>
         void TimerCallback(object state)
-        { 
-
+        {
+            Deployment.Current.Dispatcher.BeginInvoke(() =>
+            {
+                TranslateTransform move = textBlock.RenderTransform as TranslateTransform;
+                if (move == null)
+                    textBlock.RenderTransform = move = new TranslateTransform();
+                // Turns at the right end (text start at 0) and at the left end (text end at Width).
+                if (move.X >= 0)
+                    left = true;
+                else if (move.X <= Width - FontSize * Text.Length)
+                    left = false;
+                move.X += left ? -1 : 1;
+            });
         }
     }
 }

@@ -70,6 +70,10 @@ namespace ProjectCore.Util
                 return;
             }
             _page = _frame.Content as PhoneApplicationPage;
+            if (_page != null)
+            {
+                _page.BackKeyPress += HandleBackKeyPress;
+            }
         }
 
 
