@@ -24,7 +24,7 @@ namespace SkyDrive.Tests
             var item = ListBin(vm, file.Id);
             AppHost.UI(() => vm.Revert.Execute(new ExCommandParameter { Parameter = item }));
             Assert.True(AppHost.WaitFor(() => !vm.RecycleBinList.Contains(item)));
-            Assert.True(AppHost.WaitPopup(StringResource.DelSucces));
+            Assert.True(AppHost.WaitPopup(StringResource.RevertSucces));
             Assert.True(OnServer(user, file.Id, f => !f.Deleted));
 
             AppHost.UI(() => vm.RefreshListData.Execute(null));
@@ -83,7 +83,7 @@ namespace SkyDrive.Tests
             AppHost.UI(() => vm.Revert.Execute(new ExCommandParameter { Parameter = item }));
             Assert.True(AppHost.WaitPopup("回收站中没有该文件"));
             Assert.True(AppHost.WaitFor(() => vm.RecycleBinList.Contains(item)));
-            Assert.DoesNotContain(AppHost.Popups, p => p.Contains(StringResource.DelSucces));
+            Assert.DoesNotContain(AppHost.Popups, p => p.Contains(StringResource.RevertSucces));
         }
 
         private static User LoginWithFiles(params string[] names)

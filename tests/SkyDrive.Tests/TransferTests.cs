@@ -141,6 +141,15 @@ namespace SkyDrive.Tests
             string save = account + "/" + ApplicationConfig.MyDocumentDirectory + "/" + file.Id;
             Assert.True(AppHost.WaitFor(() => Stored(save) != null));
             Assert.Equal(bytes, Stored(save));
+
+            // A finished item redownloaded leaves the completed list while it runs and ends there once.
+            using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+                store.DeleteFile(save);
+            AppHost.UI(() => EventDispatcher.FireEvent(CoreEventKeys.ReDownload, new CommonEventArgs(CoreConfig.DownloadItem, item)));
+            Assert.DoesNotContain(item, downloads.DownLoadComplete);
+            Assert.True(AppHost.WaitFor(() => downloads.DownLoadComplete.Contains(item) && Stored(save) != null, 30000));
+            Assert.Equal(bytes, Stored(save));
+            Assert.False(AppHost.WaitFor(() => downloads.DownLoadComplete.Count(x => x == item) != 1, 1000));
         }
 
         [Fact]

@@ -329,6 +329,10 @@ namespace ProjectCore.Controller
             if (item == null)
                 return;
 
+            // A finished item runs again from the running list, so that it ends in the completed
+            // list once.
+            if (ProjectDatas.Current.DownLoadComplete.Remove(item))
+                ProjectDatas.Current.DownLoadData.Add(item);
             item.ReDownLoad();
         }
 

@@ -39,6 +39,7 @@ namespace SkyDriveCore.AppFarm
         public static readonly string RegisterSucces = "注册成功,正在登陆...";
         public static readonly string DelSucces = "删除成功";
         public static readonly string DelFail = "删除失败";
+        public static readonly string RevertSucces = "还原成功";
         public static readonly string MoveSucces = "移动成功";
         public static readonly string MoveFail = "移动失败";
         public static readonly string CopySucces = "复制成功";

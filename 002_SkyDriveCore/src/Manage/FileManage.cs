@@ -202,10 +202,10 @@ namespace SkyDriveCore.Manage
         }
 
         /// <summary>
-        /// The delete tips: the server's error, or the default failure text, or success. Returns
-        /// true on success.
+        /// The delete tips: the server's error, or the default failure text, or success (succes,
+        /// else DelSucces). Returns true on success.
         /// </summary>
-        private bool ShowDeleteTip(ProjectCore.Protocol.ResponseBase response)
+        private bool ShowDeleteTip(ProjectCore.Protocol.ResponseBase response, string succes = null)
         {
             if (response == null)
             {
@@ -216,7 +216,7 @@ namespace SkyDriveCore.Manage
                 PopupUtil.Instance.ShowTip(string.IsNullOrEmpty(response.error) ? StringResource.DelFail : response.error, 0.9, 3000);
                 return false;
             }
-            PopupUtil.Instance.ShowTip(StringResource.DelSucces, 0.9, 3000);
+            PopupUtil.Instance.ShowTip(succes ?? StringResource.DelSucces, 0.9, 3000);
             return true;
         }
 
@@ -634,7 +634,7 @@ namespace SkyDriveCore.Manage
         private void FileRevert(object sender, CommonEventArgs e)
         {
             // A reverted item leaves the recycle-bin list.
-            if (ShowDeleteTip(e == null ? null : e.Get<ProjectCore.Protocol.SkyDriveProtocol.RevertResponse>(BaseEventKeys.Protocol)))
+            if (ShowDeleteTip(e == null ? null : e.Get<ProjectCore.Protocol.SkyDriveProtocol.RevertResponse>(BaseEventKeys.Protocol), StringResource.RevertSucces))
             {
                 ApplicationDatas.Current.RecycleBinList.Remove(sender as SdFileInfo);
             }
