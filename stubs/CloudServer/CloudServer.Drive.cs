@@ -366,10 +366,10 @@ namespace CloudServer
         #endregion
 
         #region folders
-        /// <summary>data keyed as the client's rewrite expects: "aid_0" for an area top, the folder id otherwise.</summary>
+        /// <summary>data keyed as the client's rewrite expects: "aid_0" for an area top (not area 1, the root itself), the folder id otherwise.</summary>
         private string FolderList(User u)
         {
-            var items = Areas.Select(a => J(a + "_0") + ":" + FolderItem(a, 0, 0, AreaName(a), false)).ToList();
+            var items = Areas.Where(a => a != 1).Select(a => J(a + "_0") + ":" + FolderItem(a, 0, 0, AreaName(a), false)).ToList();
             foreach (var f in u.Folders.Where(f => FolderAlive(u, f.Aid, f.Id))) items.Add(J(f.Id.ToString()) + ":" + FolderItem(f.Aid, f.Id, f.Pid, f.Name, f.Shared));
             return Ok(M("data", R("{" + string.Join(",", items) + "}")));
         }

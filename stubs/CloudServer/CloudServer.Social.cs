@@ -364,8 +364,13 @@ namespace CloudServer
             if (c["method"] == "addSubject")
             {
                 if (string.IsNullOrEmpty(c["content"]) && string.IsNullOrEmpty(c["title"])) return Err("内容不能为空");
+                var ids = Ids(c["file_id"]);
+                Attachment a = null;
+                if (ids.Count > 0 && (a = NewAttachment(me, ids)) == null) return Err("文件不存在");
                 var s = NewSubject(circle, me, c["title"], c["content"]);
-                return Ok(M("tid", s.Tid.ToString(), "attachment_id", ""));
+                s.Attach = a;
+                if (a != null) a.Subject = s;
+                return Ok(M("tid", s.Tid.ToString(), "attachment_id", a == null ? "" : a.Id));
             }
             var subject = Subjects.Find(s => s.Gid == circle.Gid && s.Tid.ToString() == c["tid"]);
             if (subject == null) return Err("主题不存在");

@@ -131,6 +131,24 @@ namespace SkyDrive.Tests
         }
 
         [Fact]
+        public void NewSubjectWithFilesShowsThemAsAttachments()
+        {
+            var vm = OpenCircle(0);
+            var u = AppHost.Server.UserByAccount(me);
+            var files = new[] { "a.txt", "b.txt" }.Select(n => AppHost.Server.AddFile(u, 1, 0, n, new byte[] { 1 }))
+                .Select(f => new SdFileInfo { Id = f.Id.ToString(), area_id = "1", category_id = "0", pick_code = f.PickCode }).ToList();
+            var args = new CommonEventArgs("content", "with files");
+            args.Add("affixfiles", files);
+            AppHost.UI(() => EventDispatcher.FireEvent(null, CoreEventKeys.Circle, SkyDriveEvent.NewSubjectInfo, args));
+            Assert.True(AppHost.WaitFor(() => vm.CurrentCircleInfo.Subjects.Count == 1));
+            var s = vm.CurrentCircleInfo.Subjects[0];
+            TapSubject(vm, s);
+            AppHost.UI(() => vm.GetSubjectAffixFileListCommand.Execute(null));
+            Assert.True(AppHost.WaitFor(() => s.AffixFiles != null));
+            Assert.Equal(new[] { "a.txt", "b.txt" }, s.AffixFiles.Select(f => f.file_name).OrderBy(n => n));
+        }
+
+        [Fact]
         public void ReplyAppearsInRepliesAndAFailedReplyShowsTheErrorAndFreesTheCommands()
         {
             var vm = OpenCircle(1);

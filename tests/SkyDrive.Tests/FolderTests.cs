@@ -86,6 +86,23 @@ namespace SkyDrive.Tests
         }
 
         [Fact]
+        public void GetFileListTwiceLeavesEachFileOnce()
+        {
+            var u = Login();
+            var f = S.AddFolder(u, 1, 0, "twice");
+            S.AddFile(u, 1, f.Id, "a.txt", Bytes);
+            S.AddFile(u, 1, f.Id, "b.txt", Bytes);
+            Reload();
+            var folder = Find<FloderInfo>(Root, "twice");
+            Tap(Vm.GetFileList, folder);
+            W(() => Has(folder, "a.txt") && Has(folder, "b.txt"));
+            var first = folder.Files;
+            Tap(Vm.GetFileList, folder);
+            W(() => folder.Files != first || folder.Files.Count > 2);
+            Assert.Equal(2, folder.Files.Count);
+        }
+
+        [Fact]
         public void AreaTapsOpenTheirTopFoldersAndSyncBoxTapOpensTheSyncBox()
         {
             var u = Login();

@@ -1017,6 +1017,10 @@ namespace SkyDriveCore.ViewModel
             request.title = title;
             request.content = content;
             request.sha1 = sha1;
+            request.pickcode = pickcode;
+            request.file_id = file_id;
+            request.aid = aid;
+            request.cid = cid;
 
             SubjectInfo tsinfo = new SubjectInfo();
             // A new empty SubjectInfo is the sender of this request.

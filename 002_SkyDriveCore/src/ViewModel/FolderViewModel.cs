@@ -404,6 +404,7 @@ namespace SkyDriveCore.ViewModel
         {
             object obj = (parameter as ExCommandParameter).Sender;
             FloderInfo floderInfo = ((obj as FrameworkElement).DataContext as FloderInfo);
+            floderInfo.refresh = true;
             RequestFloderData(floderInfo, 20);
         }
         private void FilerUpdata(Object parameter)

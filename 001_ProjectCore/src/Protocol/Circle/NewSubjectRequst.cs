@@ -30,5 +30,13 @@ namespace ProjectCore.Protocol.Circle
         /// 加密后的文件名（当有附件的时候该字段才有效）
         /// </summary>
         public string sha1 { get; set; }
+
+        public string pickcode { get; set; }
+
+        public string file_id { get; set; }
+
+        public string aid { get; set; }
+
+        public string cid { get; set; }
     }
 }
