@@ -199,8 +199,9 @@ namespace SkyDrive.Tests
             AppHost.TypeLogin(mobile, "secret1");
             WaitListing();
             string uid = Info.user_id, src = Info.resource;
+            // The reply read is the one ShareFileMange hands on with ShareFileListComplete.
             Func<MobilShareFileListResponse> list = () => Send<MobilShareFileListResponse>(CK.MobilShareFileList,
-                new MobilShareFileListRequst { user_id = uid, source = src }, CK.MobilShareFileListComplete, CK.ShareFileListComplete);
+                new MobilShareFileListRequst { user_id = uid, source = src }, CK.ShareFileListComplete, CK.MobilShareFileListComplete);
             var item = Assert.Single(list().data);
             Assert.Equal("shared.txt", item.Name);
             Assert.Equal(mobile, item.mobile);

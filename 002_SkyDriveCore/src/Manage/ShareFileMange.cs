@@ -60,8 +60,8 @@ namespace SkyDriveCore.Manage
                 return;
             }
 
-            // The original sender is passed on, but the new arguments carry no response data.
-            EventDispatcher.FireEvent(sender, CoreEventKeys.ShareFileComplete, new CommonEventArgs());
+            // The original sender and the reply are passed on.
+            EventDispatcher.FireEvent(sender, CoreEventKeys.ShareFileComplete, e);
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace SkyDriveCore.Manage
                 return;
             }
 
-            EventDispatcher.FireEvent(sender, CoreEventKeys.ShareFileListComplete, new CommonEventArgs());
+            EventDispatcher.FireEvent(sender, CoreEventKeys.ShareFileListComplete, e);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace SkyDriveCore.Manage
                 return;
             }
 
-            EventDispatcher.FireEvent(sender, CoreEventKeys.ShareFileResaveComplete, new CommonEventArgs());
+            EventDispatcher.FireEvent(sender, CoreEventKeys.ShareFileResaveComplete, e);
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace SkyDriveCore.Manage
                 return;
             }
 
-            EventDispatcher.FireEvent(sender, CoreEventKeys.ShareFileDeleteComplete, new CommonEventArgs());
+            EventDispatcher.FireEvent(sender, CoreEventKeys.ShareFileDeleteComplete, e);
         }
 
         /// <summary>
