@@ -132,6 +132,28 @@ namespace SkyDrive.Tests
         }
 
         [Fact]
+        public void ChangedPasswordIsSavedSoTheNextStartAutoLogsIn()
+        {
+            string account = AppHost.LoginNew();
+            var e = new CommonEventArgs();
+            e.Add("sourcePwd", "secret1"); e.Add("newPwd", "newpass1"); e.Add("confirmPwd", "newpass1");
+            AppHost.UI(() => EventDispatcher.FireEvent(SkyDriveEvent.UpdataUserPasswordInfo, e));
+            Assert.True(AppHost.WaitPopup(StringResource.UpdataPwdSucces));
+            AppHost.Launch(false);
+            WaitListing();
+            Assert.Equal(account, Info.email);
+        }
+
+        [Fact]
+        public void GetUserSpaceKeepsTheSpaceInUserInfo()
+        {
+            string account = AppHost.LoginNew();
+            AppHost.Server.AddFile(AppHost.Server.UserByAccount(account), 1, 0, "space.txt", new byte[1234]);
+            AppHost.UI(() => AppHost.Model<UserModel>().GetUserSpace.Execute(null));
+            Assert.True(AppHost.WaitFor(() => Info.sapce.byte_size_used == 1234));
+        }
+
+        [Fact]
         public void UpdataNickShowsTipAndKeepsTheName()
         {
             string account = AppHost.LoginNew(), nick = "nick" + Guid.NewGuid().ToString("N").Substring(0, 6);

@@ -593,12 +593,30 @@ namespace SkyDriveCore.ViewModel
 
         private void UserInfo(object sender, CommonEventArgs e)
         {
-            ProtocolUtil.CheckResponseAndShowErr(e.Get<UserProtocol.UserInfoResponse>(BaseEventKeys.Protocol));
+            var response = e.Get<UserProtocol.UserInfoResponse>(BaseEventKeys.Protocol);
+            if (!ProtocolUtil.CheckResponseAndShowErr(response) || response.data == null)
+            {
+                return;
+            }
+            var info = ApplicationDatas.Current.UserInfo;
+            info.user_id = response.data.user_id;
+            info.user_name = response.data.user_name;
+            info.email = response.data.email;
+            info.mobile = response.data.mobile;
+            info.face = response.data.face;
+            ApplicationDatas.Current.UserInfo = info;
         }
 
         private void UserSpace(object sender, CommonEventArgs e)
         {
-            ProtocolUtil.CheckResponseAndShowErr(e.Get<UserProtocol.SpaceResponse>(BaseEventKeys.Protocol));
+            var response = e.Get<UserProtocol.SpaceResponse>(BaseEventKeys.Protocol);
+            if (!ProtocolUtil.CheckResponseAndShowErr(response) || response.data == null)
+            {
+                return;
+            }
+            var info = ApplicationDatas.Current.UserInfo;
+            info.sapce = response.data;
+            ApplicationDatas.Current.UserInfo = info;
         }
 
         private void UserTakespc(object sender, CommonEventArgs e)
@@ -682,6 +700,8 @@ namespace SkyDriveCore.ViewModel
             {
                 return;
             }
+            IsolatedStorageHelper.Save(ApplicationConfig.CurrentPassword, (sender as UserProtocol.UpdataPasswordRequst).passwd);
+            IsolatedStorageHelper.Save();
             PopupUtil.Instance.ShowTip(StringResource.UpdataPwdSucces, 0.9, 3000);
         }
 
@@ -739,7 +759,7 @@ namespace SkyDriveCore.ViewModel
             requst.answer = answer;
             requst.old_passwd = UtilTools.GetHashCodeSha1(pwd);
             requst.passwd = newpwd;
-            EventDispatcher.FireEvent(CoreEventKeys.UpdataUserPassword, new CommonEventArgs(BaseEventKeys.Protocol, requst));
+            EventDispatcher.FireEvent(requst, CoreEventKeys.UpdataUserPassword, new CommonEventArgs(BaseEventKeys.Protocol, requst));
         }
         #region event
         public void StartEventAccept()

@@ -14,5 +14,9 @@ namespace ProjectCore.Protocol.UserProtocol
 
     public class UserInfoResponse : ResponseBase
     {
+        /// <summary>
+        /// The user fields, named as in the login reply.
+        /// </summary>
+        public LoginResponse data { get; set; }
     }
 }
