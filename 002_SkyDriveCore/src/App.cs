@@ -30,7 +30,17 @@ namespace SkyDriveCore
             };
             service.Deactivated += (s, e) => ApplicationService.ApplicationTombstone();
             service.Closing += (s, e) => ApplicationService.ApplicationTombstone();
-            service.Activated += (s, e) => ApplicationService.ApplicationRestore();
+            // A preserved instance still holds everything. A tombstoned one comes back in a new
+            // process without Launching, so it starts as Launching does and then restores.
+            service.Activated += (s, e) =>
+            {
+                if (e.IsApplicationInstancePreserved)
+                {
+                    return;
+                }
+                ApplicationService.ApplicationInitialize();
+                ApplicationService.ApplicationRestore();
+            };
         }
     }
 }

@@ -42,15 +42,16 @@ namespace PhoneHost
             return Server;
         }
 
-        /// <summary>Creates App on the UI thread and raises Launching, as the phone does.</summary>
-        public static App Launch()
+        /// <summary>Creates App on the UI thread and raises Launching, as the phone does, or Activated (not preserved) for a tombstoned app coming back.</summary>
+        public static App Launch(bool activated = false)
         {
             UI(() =>
             {
                 App = new App();
                 var frame = (PhoneApplicationFrame)App.RootVisual;
                 frame.Navigated += (s, e) => Print("page: " + frame.CurrentSource);
-                PhoneApplicationService.Current.RaiseLaunching();
+                if (activated) PhoneApplicationService.Current.RaiseActivated(false);
+                else PhoneApplicationService.Current.RaiseLaunching();
             });
             return App;
         }

@@ -8,6 +8,7 @@ using Microsoft.Phone.Net.NetworkInformation;
 using Microsoft.Phone.Shell;
 using ProjectBase.Event;
 using ProjectBase.Util;
+using ProjectCore.Config;
 using ProjectCore.Event;
 using ProjectCore.Model;
 using ProjectCore.mvvm;
@@ -76,8 +77,8 @@ namespace SkyDrive.Tests
             });
 
             AppHost.UI(() => PhoneApplicationService.Current.RaiseDeactivated());
-            // The tombstoned process loses what it held in memory; only the saved files are left.
-            AppHost.UI(() => datas.ClearAllData());
+            // The tombstoned process loses what it held in memory and its services; only the saved files are left.
+            AppHost.UI(() => { ApplicationService.ApplicationStopService(); datas.ClearAllData(); });
             Assert.Empty(datas.DownLoadData);
             AppHost.UI(() => PhoneApplicationService.Current.RaiseActivated(false));
 
@@ -106,6 +107,26 @@ namespace SkyDrive.Tests
             Assert.Equal(new[] { "b.txt" }, docs.Files.Select(f => f.Name));
             var user = AppHost.Server.UserByAccount(account);
             Assert.True(AppHost.WaitFor(() => { lock (AppHost.Server.Sync) return user.Files.Single(f => f.Name == "a.txt").Deleted; }));
+        }
+
+        [Fact]
+        public void ActivatedInAFreshProcessRestoresThenRefreshListsAndNotesReachTheNoteUrl()
+        {
+            string account = AppHost.NewAccount();
+            LoginAndOpenDocs(account);
+            AppHost.UI(() => PhoneApplicationService.Current.RaiseDeactivated());
+            CoreConfig.NoteUrl = null; // a new process holds none of the login reply's URLs
+            AppHost.Launch(false, true);
+            Assert.Equal(account, ApplicationDatas.Current.CurrentUserName);
+            var folders = AppHost.Model<FolderViewModel>();
+            AppHost.UI(() => folders.MyFilesTap.Execute(null));
+            lock (AppHost.Server.Sync) AppHost.Server.UserByAccount(account).Files.Single(f => f.Name == "top.txt").Name = "renamed.txt";
+            AppHost.UI(() => folders.RefreshListData.Execute(null));
+            Assert.True(AppHost.WaitFor(() => Row<SdFileInfo>(folders.Floder, "renamed.txt") != null));
+
+            var note = new NoteInfo { content = "after restore" };
+            AppHost.UI(() => EventDispatcher.FireEvent(SkyDriveEvent.NewNote, new CommonEventArgs(BaseEventKeys.Protocol, note)));
+            Assert.True(AppHost.WaitFor(() => !string.IsNullOrEmpty(note.nid)));
         }
 
         [Fact]

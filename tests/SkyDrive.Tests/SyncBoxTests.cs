@@ -162,6 +162,7 @@ namespace SkyDrive.Tests
             Assert.True(AppHost.WaitFor(() => oldDocs.Files != null && oldDocs.Files.Count == 2));
 
             AppHost.UI(() => PhoneApplicationService.Current.RaiseDeactivated());
+            AppHost.UI(() => ApplicationService.ApplicationStopService()); // the tombstoned process lost its services
             AppHost.UI(() => PhoneApplicationService.Current.RaiseActivated(false));
             Assert.True(AppHost.WaitFor(() => ApplicationDatas.Current.SyncRoot != old && ApplicationDatas.Current.SyncRoot.Files != null));
             var root = ApplicationDatas.Current.SyncRoot;

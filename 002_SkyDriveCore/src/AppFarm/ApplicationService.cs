@@ -13,6 +13,7 @@ using ProjectCore.Model;
 using ProjectBase.Util;
 using ProjectCore.Config;
 using ProjectCore.Protocol;
+using ProjectCore.Protocol.UserProtocol;
 using System.Text;
 namespace SkyDriveCore.AppFarm
 {
@@ -121,9 +122,40 @@ namespace SkyDriveCore.AppFarm
             DownLoadManage.Current.PauseAll();
             ApplicationDatas.Tombstone(data);
         }
+        /// <summary>
+        /// Restore hands UserInfo to the UI thread, so its URLs are taken there, after it, and the
+        /// services that hold them are registered again, as after a login.
+        /// </summary>
         public static void ApplicationRestore()
         {
             ApplicationDatas.Restore();
+            AppUtil.ExecuteOnUI(() =>
+            {
+                SetUserUrl(ApplicationDatas.Current.UserInfo);
+                UserService.Current.StopEventAccept();
+                UserService.Current.StartEventAccept();
+                MsgService.Current.StopEventAccept();
+                MsgService.Current.StartEventAccept();
+                NoteService.Current.StopEventAccept();
+                NoteService.Current.StartEventAccept();
+            });
+        }
+
+        /// <summary>
+        /// The server URLs of the login reply, taken by LoginComplete and after a restore.
+        /// </summary>
+        public static void SetUserUrl(LoginResponse result)
+        {
+            if (result.upload != null)
+            {
+                CoreConfig.UploadUrl = result.upload.normal_upload_url + "?ac=android_upload";
+            }
+
+            CoreConfig.MsgUrl = result.msg_url;
+            CoreConfig.FriendListUrl = result.friends_url;
+            CoreConfig.AttachmentListUrl = result.attachment_list_url;
+            CoreConfig.AttachmentSaveUrl = result.attachment_save_url;
+            CoreConfig.NoteUrl = result.note_url;
         }
         public static void ApplicationRestoreFromUserName(string name)
         {

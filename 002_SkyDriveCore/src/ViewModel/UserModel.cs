@@ -538,16 +538,7 @@ namespace SkyDriveCore.ViewModel
                 return;
             }
             ApplicationDatas.Current.UserInfo = result;
-            if (ApplicationDatas.Current.UserInfo.upload != null)
-            {
-                CoreConfig.UploadUrl = ApplicationDatas.Current.UserInfo.upload.normal_upload_url + "?ac=android_upload";
-            }
-
-            CoreConfig.MsgUrl = result.msg_url;
-            CoreConfig.FriendListUrl = result.friends_url;
-            CoreConfig.AttachmentListUrl = result.attachment_list_url;
-            CoreConfig.AttachmentSaveUrl = result.attachment_save_url;
-            CoreConfig.NoteUrl = result.note_url;
+            ApplicationService.SetUserUrl(result);
 
             if (!string.IsNullOrEmpty(UserName))
             {

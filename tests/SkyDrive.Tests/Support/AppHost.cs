@@ -22,7 +22,8 @@ namespace SkyDrive.Tests
     /// <summary>
     /// Runs the app as PhoneHost does, against one CloudServer for the whole run. Launch is a new
     /// start of the app process: the old App's view models and the services are unregistered and
-    /// the in-memory data and settings dropped; isolated storage is kept unless cleared.
+    /// the in-memory data and settings dropped; isolated storage is kept unless cleared. With
+    /// activated it raises Activated (not preserved), as for a tombstoned app, instead of Launching.
     /// </summary>
     public static class AppHost
     {
@@ -52,7 +53,7 @@ namespace SkyDrive.Tests
 
         public static bool WaitFor(Func<bool> condition, int milliseconds = 10000) { return Phone.WaitFor(condition, milliseconds); }
 
-        public static App Launch(bool clearStorage)
+        public static App Launch(bool clearStorage, bool activated = false)
         {
             UI(() =>
             {
@@ -73,7 +74,7 @@ namespace SkyDrive.Tests
                 MessageBox.NextResult = MessageBoxResult.OK;
             });
             ClearPopups();
-            return Phone.Launch();
+            return Phone.Launch(activated);
         }
 
         /// <summary>A new account on the server.</summary>
