@@ -132,6 +132,28 @@ namespace SkyDrive.Tests
         }
 
         [Fact]
+        public void ChangedPasswordIsSavedSoTheNextStartAutoLogsIn()
+        {
+            string account = AppHost.LoginNew();
+            var e = new CommonEventArgs();
+            e.Add("sourcePwd", "secret1"); e.Add("newPwd", "newpass1"); e.Add("confirmPwd", "newpass1");
+            AppHost.UI(() => EventDispatcher.FireEvent(SkyDriveEvent.UpdataUserPasswordInfo, e));
+            Assert.True(AppHost.WaitPopup(StringResource.UpdataPwdSucces));
+            AppHost.Launch(false);
+            WaitListing();
+            Assert.Equal(account, Info.email);
+        }
+
+        [Fact]
+        public void GetUserSpaceKeepsTheSpaceInUserInfo()
+        {
+            string account = AppHost.LoginNew();
+            AppHost.Server.AddFile(AppHost.Server.UserByAccount(account), 1, 0, "space.txt", new byte[1234]);
+            AppHost.UI(() => AppHost.Model<UserModel>().GetUserSpace.Execute(null));
+            Assert.True(AppHost.WaitFor(() => Info.sapce.byte_size_used == 1234));
+        }
+
+        [Fact]
         public void UpdataNickShowsTipAndKeepsTheName()
         {
             string account = AppHost.LoginNew(), nick = "nick" + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -199,8 +221,9 @@ namespace SkyDrive.Tests
             AppHost.TypeLogin(mobile, "secret1");
             WaitListing();
             string uid = Info.user_id, src = Info.resource;
+            // The reply read is the one ShareFileMange hands on with ShareFileListComplete.
             Func<MobilShareFileListResponse> list = () => Send<MobilShareFileListResponse>(CK.MobilShareFileList,
-                new MobilShareFileListRequst { user_id = uid, source = src }, CK.MobilShareFileListComplete, CK.ShareFileListComplete);
+                new MobilShareFileListRequst { user_id = uid, source = src }, CK.ShareFileListComplete, CK.MobilShareFileListComplete);
             var item = Assert.Single(list().data);
             Assert.Equal("shared.txt", item.Name);
             Assert.Equal(mobile, item.mobile);
