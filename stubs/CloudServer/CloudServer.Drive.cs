@@ -539,7 +539,7 @@ namespace CloudServer
         #endregion
 
         #region upload / download
-        /// <summary>The client's multipart POST (leading CRLF, "name=..;" fields, no closing boundary): cookie, aid, cid, Filedata.</summary>
+        /// <summary>The client's multipart POST (leading CRLF, "name=..;" fields): cookie, aid, cid, Filedata.</summary>
         private string Upload(Ctx c)
         {
             var fields = new Dictionary<string, string>();

@@ -255,6 +255,7 @@ namespace SkyDrive.Tests
                 edit.Text = "hello";
                 edit.RaiseLostFocus();
                 Assert.Equal("hello", edit.Text);
+                Assert.Same(black, edit.Foreground);
                 int enters = 0;
                 edit.OnEnter += () => enters++;
                 edit.RaiseKeyDown(Key.Enter);
@@ -365,6 +366,9 @@ namespace SkyDrive.Tests
                 Assert.Equal(new[] { front, front }, new[] { metro.ImageBackSource, plain.ImageBackSource });
                 metro.ImageBackSource = plain.ImageBackSource = back;
                 Assert.Equal(new[] { back, front, back, front }, new[] { metro.ImageBackSource, metro.ImageSource, plain.ImageBackSource, plain.ImageSource });
+                // Clearing the back image leaves the front one.
+                metro.ImageBackSource = plain.ImageBackSource = null;
+                Assert.Equal(new[] { front, front, front, front }, new[] { metro.ImageBackSource, metro.ImageSource, plain.ImageBackSource, plain.ImageSource });
             });
         }
 
@@ -391,6 +395,20 @@ namespace SkyDrive.Tests
                 toggle.RaiseClick();
                 Assert.Equal(new object[] { "tap", "click", "toggle" }, got);
                 Assert.True(button.IsEnabled && toggle.IsEnabled);
+
+                // A command set in place of another runs alone, and the old one no longer drives IsEnabled.
+                var next = new ActionCommand<object>(p => got.Add("next " + p));
+                TapCommand.SetCommand(image, next);
+                ButtonCommand.SetCommand(button, next);
+                ToggleSwitchCommand.SetCommand(toggle, next);
+                got.Clear();
+                image.RaiseTap();
+                button.RaiseClick();
+                toggle.RaiseClick();
+                Assert.Equal(new object[] { "next tap", "next click", "next toggle" }, got);
+                button.IsEnabled = toggle.IsEnabled = false;
+                command.RaiseCanExecuteChanged();
+                Assert.False(button.IsEnabled || toggle.IsEnabled);
             });
         }
 
@@ -418,6 +436,7 @@ namespace SkyDrive.Tests
                 ScrollViewerCommand.SetBottomCommand(list, new ActionCommand<object>(p => got.Add("more")));
                 inner.RaiseMouseMove();
                 list.RaiseLoaded();
+                list.RaiseLoaded();
                 inner.RaiseMouseMove();
                 Assert.Equal(new object[] { "top", "bottom", "more" }, got);
             });
@@ -440,6 +459,15 @@ namespace SkyDrive.Tests
                 Assert.Same(list, got.Sender);
                 Assert.Same(args, got.EventArgs);
                 Assert.Equal("item", got.Parameter);
+                got = null;
+                action.TriggerCommand();
+                Assert.Same(list, got.Sender);
+
+                // A control bound to a view model type that is not registered stays unbound.
+                var control = new UserControl();
+                control.BindToViewModel<ProjectCore.mvvm.Contracts.IViewModel>(new Grid());
+                control.RaiseLoaded();
+                Assert.Null(control.DataContext);
 
                 // A row of the file list: the folder view model's tap command reads the row's DataContext.
                 var row = new Grid { DataContext = file };

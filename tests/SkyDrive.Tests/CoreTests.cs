@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using ProjectBase.Event;
@@ -23,13 +22,8 @@ namespace SkyDrive.Tests
         public void RequestEventReachesServerAsFormAndReplyComesBackParsedOrAsNetErr()
         {
             AppHost.Launch(true);
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
+            string url;
+            var listener = AppHost.Listen(out url);
             string body = null, method = null, reply = "{\"state\":true,\"count\":1,\"data\":[{\"file_id\":\"7\",\"file_name\":\"a b.txt\"}]}";
             var thread = new Thread(() =>
             {
@@ -49,7 +43,7 @@ namespace SkyDrive.Tests
             Handler done = (s, e) => result = e;
             try
             {
-                CoreConfig.CommonUrl = "http://127.0.0.1:" + port + "/wp";
+                CoreConfig.CommonUrl = url + "/wp";
                 EventDispatcher.RegisterHandler(CoreEventKeys.FileListComplete, done);
                 var request = new FileListRequest { source = "tok en", user_id = "9", limit = 20, offset = 0 };
                 AppHost.UI(() => EventDispatcher.FireEvent(null, CoreEventKeys.FileList, new CommonEventArgs(BaseEventKeys.Protocol, request)));

@@ -239,6 +239,24 @@ namespace SkyDrive.Tests
             Tip(StringResource.DelSucces);
             W(() => !ApplicationDatas.Current.DownLoadComplete.Contains(done));
             Assert.True(s.Deleted);
+
+            // A delete that gets no reply still ends in FileDestroySuccessful, carrying NetErr.
+            string saved = ProjectCore.Config.CoreConfig.CommonUrl;
+            CommonEventArgs result = null;
+            Handler got = (o, e) => result = e;
+            try
+            {
+                ProjectCore.Config.CoreConfig.CommonUrl = S.BaseUrl + "/nowhere";
+                EventDispatcher.RegisterHandler(CoreEventKeys.FileDestroySuccessful, got);
+                Run(Vm.DeleteFile, new SdFileInfo { Id = "1", Name = "gone.txt", area_id = "1", category_id = "0" });
+                W(() => result != null);
+                Assert.NotNull(result.Get<string>(ProjectCore.Config.CoreConfig.NetErr));
+            }
+            finally
+            {
+                EventDispatcher.UnRegisterHandler(CoreEventKeys.FileDestroySuccessful, got);
+                ProjectCore.Config.CoreConfig.CommonUrl = saved;
+            }
         }
 
         [Fact]

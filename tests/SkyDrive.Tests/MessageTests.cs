@@ -74,7 +74,7 @@ namespace SkyDrive.Tests
         {
             string b = AppHost.NewAccount();
             string a = AppHost.LoginNew();
-            var n = AppHost.Server.AddFriendNotice(a, b, "hi there");
+            var n = AppHost.Server.AddFriendNotice(a, b, "hi \"there\" $0");
             Assert.Equal(1, Call<UnreadSysMsgCountResponse>(CoreEventKeys.CheckUnreadSysMsgCount, CoreEventKeys.CheckUnreadSysMsgCountComplete, new UnreadSysMsgCountRequst()).count);
             var list = Call<SysMsgListResponse>(CoreEventKeys.GetSysMsgList, CoreEventKeys.GetSysMsgListComplete, new SysMsgListRequst());
             Assert.Equal(n.Id.ToString(), Assert.Single(list.data).notice_id);
@@ -82,7 +82,7 @@ namespace SkyDrive.Tests
             var info = Call<SysMsgInfoResponse>(CoreEventKeys.GetSysMsgInfo, CoreEventKeys.GetSysMsgInfoComplete, new SysMsgInfoRequst { notice_id = n.Id.ToString() });
             Assert.True(info.state);
             Assert.Equal(n.Id.ToString(), info.content.notice_id);
-            Assert.Equal(b + " 加您为好友\r\nhi there", info.content.body);
+            Assert.Equal(b + " 加您为好友\r\nhi \"there\" $0", info.content.body);
             var missing = Call<SysMsgInfoResponse>(CoreEventKeys.GetSysMsgInfo, CoreEventKeys.GetSysMsgInfoComplete, new SysMsgInfoRequst { notice_id = "0" });
             Assert.False(missing.state);
             Assert.Equal("通知不存在", missing.message);

@@ -102,12 +102,20 @@ namespace SkyDrive.Tests
         {
             string account = AppHost.LoginNew();
             byte[] bytes = Bytes(8 * 1024 * 1024, 2);
+            AppHost.Server.AddFile(AppHost.Server.UserByAccount(account), 2, 0, "small.bin", Bytes(20 * 1024, 7));
             var file = ServerFile(account, "movie.bin", bytes);
+            var small = AppHost.Model<FolderViewModel>().Floder.Files.OfType<SdFileInfo>().Single(f => f.Name == "small.bin");
             var downloads = AppHost.Model<DownloadViewMode>();
             Download(file);
             var item = Running(file.Id);
 
+            // One item downloads at a time: a second one waits until the first is paused.
+            Download(small);
+            DownLoadItem waiting = null;
+            Assert.True(AppHost.WaitFor(() => (waiting = downloads.DownLoadData.FirstOrDefault(x => x.Id == small.Id)) != null));
+            Assert.Equal(DownLoadStaus.Stop, waiting.Status);
             Pause(item);
+            Assert.True(AppHost.WaitFor(() => downloads.DownLoadComplete.Any(x => x.Id == small.Id)));
             long paused = item.ReceivedBytes;
             Assert.InRange(paused, 1, bytes.Length - 1);
             Assert.Equal(paused, Stored(account + "/" + CoreConfig.DownloadBuffingFolder + "/" + file.Id).Length);
@@ -117,6 +125,48 @@ namespace SkyDrive.Tests
             string save = account + "/" + ApplicationConfig.MyDocumentDirectory + "/" + file.Id;
             Assert.True(AppHost.WaitFor(() => Stored(save) != null));
             Assert.Equal(bytes, Stored(save));
+        }
+
+        [Fact]
+        public void AResumeAnsweredWithTheWholeFileKeepsOneCopyAndDeleteWorksWithoutABuffer()
+        {
+            AppHost.Launch(true);
+            byte[] bytes = Bytes(100 * 1024, 8);
+            string url;
+            var listener = AppHost.Listen(out url);
+            // A server that ignores Range: every answer is 200 with the whole file.
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var c = listener.GetContext();
+                        c.Response.ContentLength64 = bytes.Length;
+                        c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                        c.Response.Close();
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+                using (var s = store.OpenFile("whole.bin", FileMode.Create, FileAccess.Write))
+                    s.Write(bytes, 0, 30 * 1024);
+                var item = new DownLoadItem("whole", url + "/whole.bin", "whole.bin", "whole.bin");
+                AppHost.UI(() => item.Start());
+                Assert.True(AppHost.WaitFor(() => item.Status == DownLoadStaus.Finish && item.NetWorkSpeed == "0B/s"));
+                Assert.Equal(bytes, Stored("whole.bin"));
+
+                // With no buffer path the saved file is still deleted.
+                item.DeleteFile();
+                Assert.Null(Stored("whole.bin"));
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
 
         [Fact]

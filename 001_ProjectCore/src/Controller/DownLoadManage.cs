@@ -81,6 +81,10 @@ namespace ProjectCore.Controller
                 foreach (var item in ProjectDatas.Current.DownLoadData)
                 {
                     item.Initialize();
+                    // Removed first, so an item that already has them does not get them twice.
+                    item.Finished -= new DownloadFinished(Item_Finish);
+                    item.Stoped -= new DownloadEvent(Item_Stop);
+                    item.DownloadStart -= new DownloadEvent(item_DownloadStart);
                     item.Finished += new DownloadFinished(Item_Finish);
                     item.Stoped += new DownloadEvent(Item_Stop);
                     item.DownloadStart += new DownloadEvent(item_DownloadStart);
@@ -137,8 +141,9 @@ namespace ProjectCore.Controller
         }
 
         /// <summary>
-        /// Ignores null and items already in the list, then starts the new item right away. Events
-        /// are attached before Start so none raised by it are missed.
+        /// Ignores null and items already in the list, then starts the new item if nothing else is
+        /// downloading; otherwise it waits its turn. Events are attached before Start so none raised
+        /// by it are missed.
         /// </summary>
         public void Add(DownLoadItem item)
         {
@@ -150,7 +155,7 @@ namespace ProjectCore.Controller
             item.Finished += new DownloadFinished(Item_Finish);
             item.Stoped += new DownloadEvent(Item_Stop);
             item.DownloadStart += new DownloadEvent(item_DownloadStart);
-            item.Start();
+            Start(item);
             Save();
         }
 

@@ -57,10 +57,13 @@ namespace ProjectCore.Controller
             if (ProjectDatas.Current.UpLoadData != null)
             {
                 // Items already in the list get their Finished and Stoped handlers attached here,
-                // so they report back to this manager.
+                // so they report back to this manager; they are removed first, so a repeated call
+                // does not attach them twice.
                 foreach (UploadItem item in ProjectDatas.Current.UpLoadData)
                 {
                     item.Initialize();
+                    item.Finished -= new UpLoadFinished(Item_Finish);
+                    item.Stoped -= new UpLoadStop(Item_Stop);
                     item.Finished += new UpLoadFinished(Item_Finish);
                     item.Stoped += new UpLoadStop(Item_Stop);
                 }

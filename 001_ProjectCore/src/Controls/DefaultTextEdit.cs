@@ -143,8 +143,8 @@ namespace ProjectCore.Controls
         }
 
         /// <summary>
-        /// Puts the placeholder back if the box was left empty. Foreground always becomes
-        /// DefaultForeground here, whether or not text was typed.
+        /// Puts the placeholder back, in DefaultForeground, if the box was left empty; typed text
+        /// keeps its own colour.
         /// </summary>
         void DefaultTextEdit_LostFocus(object sender, RoutedEventArgs e)
         {
@@ -153,8 +153,8 @@ namespace ProjectCore.Controls
             {
                 this.Text = DefaultText;
                 CurrentForeground = this.Foreground;
+                this.Foreground = DefaultForeground;
             }
-            this.Foreground = DefaultForeground;
             this.BorderBrush = DefaultBorderBrush;
         }
 

@@ -51,7 +51,7 @@ namespace ProjectCore.Controls
             {
                 if (value == null)
                 {
-                    SetValue(ImageSourceProperty, value);
+                    SetValue(ImageBackSourceProperty, value);
                 }
                 else
                 {

@@ -66,9 +66,10 @@ namespace ProjectCore.Controls
             string queryString = string.Empty;
             if (this.Parameters.Count > 0)
             {
-                // Example: Field a with Value 1 and Field b with Value 2 give "?a=1&b=2". With no
-                // parameters the result is an empty string.
-                queryString = "?" + this.Parameters.Select(p => p.Field + "=" + p.Value).Aggregate((x, y) => x + "&" + y);
+                // Example: Field a with Value 1 and Field b with Value 2 give "?a=1&b=2". Values are
+                // escaped, so "&", "=" or a space in one stays in it. With no parameters the result
+                // is an empty string.
+                queryString = "?" + this.Parameters.Select(p => p.Field + "=" + Uri.EscapeDataString(p.Value ?? "")).Aggregate((x, y) => x + "&" + y);
             }
             return queryString;
         }

@@ -9,7 +9,7 @@ namespace ProjectCore.Controls
         /// Registered with no metadata, so Message starts null and a change runs no callback.
         /// </summary>
         public static readonly DependencyProperty MessageProperty =
-            DependencyProperty.Register("DefaultText", typeof(string),
+            DependencyProperty.Register("Message", typeof(string),
             typeof(ProgressMessage), null);
 
         public string Message

@@ -156,8 +156,8 @@ namespace ProjectCore.Model {
 		}
 
 		/// <summary>
-		/// Calling this again keeps the existing worker but replaces the store and creates a new
-		/// timer.
+		/// Calling this again keeps the existing worker but replaces the store, and disposes the
+		/// timer before creating a new one.
 		/// </summary>
 		public void Initialize(IsolatedStorageFile Storage) {
 			if (bw == null) {
@@ -170,6 +170,9 @@ namespace ProjectCore.Model {
 			}
 			store = Storage;
 			newurl = true;
+			if (timer != null) {
+				timer.Dispose();
+			}
 			timer = new Timer(Dispatcher_Tick);
 		}
 
@@ -291,10 +294,13 @@ namespace ProjectCore.Model {
 			if (store == null) {
 				store = IsolatedStorageFile.GetUserStoreForApplication();
 			}
-			// Both deletes share one try, so if deleting BuffingPath throws, SavePath is not
-			// deleted.
+			// Each delete has its own try, so SavePath is deleted even if deleting BuffingPath
+			// throws, e.g. when it is empty or the finished download already moved it.
 			try {
 				store.DeleteFile(BuffingPath.Replace('\\', '/'));
+			} catch (Exception) {
+			}
+			try {
 				store.DeleteFile(SavePath.Replace('\\', '/'));
 			} catch (Exception) {
 			}
@@ -434,6 +440,12 @@ namespace ProjectCore.Model {
 				if (response == null) {
 					return false;
 				}
+				// A 200 answer ignored the Range header and carries the whole file, so the partial
+				// data already written is dropped and writing starts again at the first byte.
+				if (response.StatusCode == HttpStatusCode.OK && receivedbytes > 0) {
+					receivedbytes = 0;
+					fs.SetLength(0);
+				}
 				// With a Content-Range such as "bytes 1000-4999/5000", the text after the last
 				// slash gives a total of 5000. Non-numeric text throws and is treated as failure.
 				stitle = response.Headers[HttpRequestHeader.ContentRange];
@@ -443,6 +455,7 @@ namespace ProjectCore.Model {
 					if (response.ContentLength != 0) {
 						totolbytes = (int)response.ContentLength;
 					} else {
+						response.Close();
 						return false;
 					}
 				} else {
@@ -451,6 +464,7 @@ namespace ProjectCore.Model {
 					string s = stitle.Substring(i + 1);
 					totolbytes = int.Parse(s);
 					if (totolbytes == 0) {
+						response.Close();
 						return false;
 					}
 				}
@@ -460,6 +474,9 @@ namespace ProjectCore.Model {
 				return true;
 			} catch (Exception) {
 				CloseStream();
+				if (response != null) {
+					response.Close();
+				}
 				return false;
 			}
 		}

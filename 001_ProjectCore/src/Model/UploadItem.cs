@@ -316,7 +316,9 @@ namespace ProjectCore.Model
                         // The source stream is closed once read, so the same item cannot read its
                         // data again.
                         uploadstream.Close();
-                        memStream.Write(boundarybytes, 0, boundarybytes.Length);
+                        // The body ends with the closing delimiter, the boundary followed by "--".
+                        var trailerbytes = Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
+                        memStream.Write(trailerbytes, 0, trailerbytes.Length);
 
                         // memStream must be complete before this call, because
                         // RequestStreamCallback reads it on another thread.
@@ -381,28 +383,42 @@ namespace ProjectCore.Model
 
             var httpRequest = result.AsyncState as HttpWebRequest;
 
-            var stream = httpRequest.EndGetRequestStream(result);
+            Stream stream = null;
+            try
+            {
+                stream = httpRequest.EndGetRequestStream(result);
 
-            // Writing left the position at the end. Without rewinding, Read returns no bytes and
-            // an empty body is sent.
-            memStream.Position = 0;
+                // Writing left the position at the end. Without rewinding, Read returns no bytes and
+                // an empty body is sent.
+                memStream.Position = 0;
 
-            // The body is copied into one array, so the file plus its headers must fit in an
-            // int-sized buffer.
-            var buffer = new byte[memStream.Length];
+                // The body is copied into one array, so the file plus its headers must fit in an
+                // int-sized buffer.
+                var buffer = new byte[memStream.Length];
 
-            memStream.Read(buffer, 0, buffer.Length);
+                memStream.Read(buffer, 0, buffer.Length);
 
-            memStream.Close();
+                memStream.Close();
 
-            stream.Write(buffer, 0, buffer.Length);
+                stream.Write(buffer, 0, buffer.Length);
 
-            stream.Flush();
+                stream.Flush();
 
-            stream.Close();
+                stream.Close();
 
 
-            httpRequest.BeginGetResponse(new AsyncCallback(ResponseCallback), httpRequest);
+                httpRequest.BeginGetResponse(new AsyncCallback(ResponseCallback), httpRequest);
+            }
+            catch (Exception)
+            {
+                // A connection that fails while the body is sent ends the upload as Failed, as a
+                // failed reply does.
+                if (stream != null)
+                    stream.Close();
+                Status = UpLoadStaus.Failed;
+                if (Stoped != null)
+                    Stoped(this);
+            }
         }
         private void ResponseCallback(IAsyncResult result)
         {

@@ -182,11 +182,10 @@ namespace ProjectCore.Service
                 data = data.Replace("{{", "[{");
                 data = data.Replace("}}", "}]");
                 result.Data = data;
-
-                // Only reached when there is data, so a null body raises no FileDestroySuccessful
-                // event, whereas ResponseMoveFile always calls Response.
-                Response<DestroyResponse>(e, CoreEventKeys.FileDestroySuccessful, sender);
             }
+            // As in ResponseMoveFile, Response runs even when Data is null, so a failed request
+            // still raises FileDestroySuccessful, carrying NetErr.
+            Response<DestroyResponse>(e, CoreEventKeys.FileDestroySuccessful, sender);
         }
         /// <summary>
         /// 修改文件名称解密
@@ -263,6 +262,7 @@ namespace ProjectCore.Service
             EventDispatcher.UnRegisterHandler(CoreEventKeys.FileUpload, RequestUploadFile);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.FileDestroy, RequestDestroyFile);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.FileDownload, RequestDownloadFile);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.ImageDownLoad, RequestDownloadImage);
 
             UnRegisterNetService<MailShareRequst, MailShareResponse>(
                 CoreEventKeys.MailShare);

@@ -37,8 +37,9 @@ namespace ProjectCore.Service
         {
             // Turns the first "body":{...} object into a display string before normal
             // deserialization. Example: user_name "a" and message "hi" become "body":"a
-            // 加您为好友\r\nhi". The non-greedy match ends at the first "}". If anything throws, Data
-            // keeps its original text, and the response event fires either way.
+            // 加您为好友\r\nhi", written as a JSON string, so quotes in it are escaped. The
+            // non-greedy match ends at the first "}". If anything throws, Data keeps its original
+            // text, and the response event fires either way.
             HttpEngineResult  callBackResult = e.Get<HttpEngineResult>(BaseEventKeys.RequstComplete);
             if (callBackResult.Data != null)
             {
@@ -51,7 +52,7 @@ namespace ProjectCore.Service
                         SysFriend body = SerializerHelper.Deserialize<SysFriend>(bodyjson.Substring(bodyjson.IndexOf(":")+1));
                         string confstr = body.user_name + " 加您为好友\r\n" + body.message;
                        
-                        callBackResult.Data = Regex.Replace(callBackResult.Data, @"""body"":{.+?}", @"""body"":""" + confstr + @"""");
+                        callBackResult.Data = callBackResult.Data.Replace(bodyjson, @"""body"":" + SerializerHelper.Serialize(confstr));
                     }
                 }
                 catch (Exception)

@@ -93,18 +93,22 @@ namespace ProjectCore.Util
                 {
                     timer.Interval = TimeSpan.FromMilliseconds(milliseconds);
 
-                    timer.Tick += (a, s) =>
-                    {
-                        if (timer != null)
-                        {
-                            timer.Stop();
-                        }
-
-                        _Hide();
-                    };
+                    // Removed first, so repeated calls keep one Tick handler.
+                    timer.Tick -= Timer_Tick;
+                    timer.Tick += Timer_Tick;
                     timer.Start();
                 }
             }
+        }
+
+        private void Timer_Tick(object a, EventArgs s)
+        {
+            if (timer != null)
+            {
+                timer.Stop();
+            }
+
+            _Hide();
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using ProjectCore.mvvm.Contracts;
@@ -19,6 +20,12 @@ namespace ProjectCore.mvvm
             = DependencyProperty.RegisterAttached("CommandParameter", typeof(object), typeof(ButtonCommand), null);
 
         /// <summary>
+        /// Undoes the wiring of the command set before, so a new command replaces it.
+        /// </summary>
+        private static DependencyProperty UnwireProperty
+            = DependencyProperty.RegisterAttached("Unwire", typeof(Action), typeof(ButtonCommand), null);
+
+        /// <summary>
         /// 当dObj的CommandProperty值发生变化时调用
         /// </summary>
         /// <param name="d"></param>
@@ -30,11 +37,16 @@ namespace ProjectCore.mvvm
             // Non-buttons, and values that are not IActionCommand<object>, are ignored, including
             // a change back to null.
             if(button == null || command == null) return;
+            var unwire = d.GetValue(UnwireProperty) as Action;
+            if (unwire != null) unwire();
             //设置点击和状态变化时的事件
-            button.Click += (o, args) => command.Execute(GetCommandParameter((DependencyObject)o));
+            RoutedEventHandler click = (o, args) => command.Execute(GetCommandParameter((DependencyObject)o));
             // The parameter is read again each time CanExecuteChanged fires, so a later change to
             // CommandParameter takes effect.
-            command.CanExecuteChanged += (o, args) => button.IsEnabled = command.CanExecute(GetCommandParameter(d));
+            EventHandler changed = (o, args) => button.IsEnabled = command.CanExecute(GetCommandParameter(d));
+            button.Click += click;
+            command.CanExecuteChanged += changed;
+            d.SetValue(UnwireProperty, new Action(() => { button.Click -= click; command.CanExecuteChanged -= changed; }));
             //第一次执行时直接设置状态
             button.IsEnabled = command.CanExecute(GetCommandParameter(d));
 

@@ -34,7 +34,7 @@ namespace ProjectCore.mvvm
         #endregion
         public void TriggerCommand()
         {
-            OnAttached();
+            Invoke(null);
         }
         #region Command
 

@@ -31,14 +31,18 @@ namespace ProjectCore.mvvm
 	            var ctrl = d as Control;
 	            if (ctrl == null) return;
 	            // A templated control has no visual children until it is loaded, so the inner
-	            // ScrollViewer is looked up on Loaded rather than now.
-	            ctrl.Loaded += (o, args) =>
+	            // ScrollViewer is looked up on Loaded rather than now. The handler detaches itself, so
+	            // a control loaded again does not bind the command twice.
+	            RoutedEventHandler loaded = null;
+	            loaded = (o, args) =>
 	                {
+	                    ctrl.Loaded -= loaded;
 	                    var uiParent = d as UIElement;
 	                    if (uiParent == null) return;
 	                    ScrollViewer Scroll = uiParent.FindChildOfType<ScrollViewer>();
                         BindingBottomCommand(Scroll, command);
 	                };
+	            ctrl.Loaded += loaded;
 	        }
 	    }
 
@@ -126,13 +130,17 @@ namespace ProjectCore.mvvm
             {
                 var ctrl = d as Control;
                 if (ctrl == null) return;
-                ctrl.Loaded += (o, args) =>
+                // Detaches itself, as for BottomCommand.
+                RoutedEventHandler loaded = null;
+                loaded = (o, args) =>
                 {
+                    ctrl.Loaded -= loaded;
                     var uiParent = d as UIElement;
                     if (uiParent == null) return;
                     ScrollViewer Scroll = uiParent.FindChildOfType<ScrollViewer>();
                     BindingTopCommand(Scroll, command);
                 };
+                ctrl.Loaded += loaded;
             }
         }
 

@@ -1,4 +1,6 @@
+using System;
 using System.Windows;
+using System.Windows.Input;
 using ProjectCore.mvvm.Contracts;
 using System.Windows.Controls.Primitives;
 
@@ -23,6 +25,11 @@ namespace ProjectCore.mvvm
                                                                                                         typeof(TapCommand),
                                                                                                         null);
 
+        /// <summary>
+        /// Undoes the wiring of the command set before, so a new command replaces it.
+        /// </summary>
+        private static DependencyProperty UnwireProperty = DependencyProperty.RegisterAttached("Unwire", typeof(Action), typeof(TapCommand), null);
+
 
         /// <summary>
         /// Runs whenever Command is set on an element.
@@ -36,14 +43,18 @@ namespace ProjectCore.mvvm
             if (button == null || command == null)
                 return;
 
+            var unwire = d.GetValue(UnwireProperty) as Action;
+            if (unwire != null) unwire();
             // The parameter is read at tap time, so a CommandParameter changed after binding is
             // still used.
-            button.Tap += (o, args) =>
+            EventHandler<GestureEventArgs> tap = (o, args) =>
                               {
                                   // CanExecute is not consulted here; the command runs on every
                                   // tap.
                                   command.Execute(GetCommandParameter(o as DependencyObject));
                               };
+            button.Tap += tap;
+            d.SetValue(UnwireProperty, new Action(() => button.Tap -= tap));
         }
 
 

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using ProjectCore.mvvm.Contracts;
 using Microsoft.Phone.Controls;
@@ -23,6 +24,11 @@ namespace ProjectCore.mvvm
                                                                                                         typeof(ToggleSwitchCommand),
                                                                                                         null);
 
+        /// <summary>
+        /// Undoes the wiring of the command set before, so a new command replaces it.
+        /// </summary>
+        private static DependencyProperty UnwireProperty = DependencyProperty.RegisterAttached("Unwire", typeof(Action), typeof(ToggleSwitchCommand), null);
+
 
         private static void CommandChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -33,11 +39,16 @@ namespace ProjectCore.mvvm
             if (button == null || command == null)
                 return;
 
+            var unwire = d.GetValue(UnwireProperty) as Action;
+            if (unwire != null) unwire();
             // Click fires on both on and off; the handler receives only CommandParameter, not the
             // switch state.
-            button.Click += (o, args) => { command.Execute(GetCommandParameter(o as DependencyObject)); };
+            EventHandler<RoutedEventArgs> click = (o, args) => { command.Execute(GetCommandParameter(o as DependencyObject)); };
             // Keeps IsEnabled in step with CanExecute each time the command reports a change.
-            command.CanExecuteChanged += (o, args) => { button.IsEnabled = command.CanExecute(GetCommandParameter(d)); };
+            EventHandler changed = (o, args) => { button.IsEnabled = command.CanExecute(GetCommandParameter(d)); };
+            button.Click += click;
+            command.CanExecuteChanged += changed;
+            d.SetValue(UnwireProperty, new Action(() => { button.Click -= click; command.CanExecuteChanged -= changed; }));
             // Sets the starting state, since CanExecuteChanged may not fire before the first
             // click.
             button.IsEnabled = command.CanExecute(GetCommandParameter(d)); ;

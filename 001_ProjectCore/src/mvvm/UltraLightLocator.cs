@@ -101,6 +101,10 @@ namespace ProjectCore.mvvm
             RoutedEventHandler loaded = null;
 
             T vm = GetViewModel<T>();
+            // An unregistered type leaves the control unbound, as for a page.
+            if (vm == null)
+                return;
+
             loaded = (o, e) =>
             {
                 if (!(o is UserControl))

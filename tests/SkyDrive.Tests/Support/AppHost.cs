@@ -112,5 +112,18 @@ namespace SkyDrive.Tests
         }
 
         public static string[] Popups { get { lock (popups) return popups.ToArray(); } }
+
+        /// <summary>A started HttpListener on a free loopback port; url is its base, without the last slash.</summary>
+        public static System.Net.HttpListener Listen(out string url)
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var listener = new System.Net.HttpListener();
+            listener.Prefixes.Add(url + "/");
+            listener.Start();
+            return listener;
+        }
     }
 }
