@@ -238,6 +238,9 @@ namespace SkyDrive.Tests
 
             AppHost.UI(() => EventDispatcher.FireEvent(CK.MobilShareFileResave, new CommonEventArgs(BaseEventKeys.Protocol, resave)));
             Assert.True(AppHost.WaitPopup("分享不存在")); // a share gone: ShareFileMange shows the error
+
+            // A request that got no reply (the service's completion carries no protocol) is still handed on.
+            Assert.Null(Send<MobilShareFileListResponse>(CK.MobilShareFileListComplete, null, CK.ShareFileListComplete));
         }
 
         [Fact]

@@ -224,6 +224,15 @@ namespace SkyDrive.Tests
             AppHost.UI(() => vm.GetSubjectAffixFileListCommand.Execute(null));
             Assert.True(AppHost.WaitPopup("您不是该圈子的成员"));
             Assert.Null(other.AffixFiles);
+
+            // A refresh that fails does not block the next one.
+            AppHost.ClearPopups();
+            AppHost.UI(() => vm.RefreshSubjectListCommand.Execute(null));
+            Assert.True(AppHost.WaitPopup("您不是该圈子的成员"));
+            lock (AppHost.Server.Sync) circle.Members.Add(AppHost.Server.UserByAccount(me).Id);
+            AppHost.Server.AddSubject(circle.Gid, poster, "back again", "x");
+            AppHost.UI(() => vm.RefreshSubjectListCommand.Execute(null));
+            Assert.True(AppHost.WaitFor(() => vm.CurrentCircleInfo.Subjects.Count == 3));
         }
     }
 }

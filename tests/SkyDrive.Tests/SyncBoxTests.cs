@@ -61,9 +61,11 @@ namespace SkyDrive.Tests
             Assert.Equal("f", Row(root, "r.txt").Type);
             Assert.Equal(3, Row(root, "r.txt").Size_L);
 
-            Run(sync.ItemTap, docs);
+            // Load-more right after the tap, while the folder's first page is on the way, asks for nothing.
+            AppHost.UI(() => { sync.ItemTap.Execute(new ExCommandParameter { Parameter = docs }); sync.AddNewData.Execute(null); });
             Assert.Same(docs, sync.SyncData);
             Assert.True(AppHost.WaitFor(() => docs.Files != null && docs.Files.Count == 1));
+            Assert.False(AppHost.WaitFor(() => docs.Files.Count != 1, 1000));
             Assert.Equal("/docs/", Row(docs, "a.txt").ParentFloderPath);
 
             Run(sync.ItemTap, Row(root, "r.txt"));

@@ -53,8 +53,9 @@ namespace SkyDriveCore.Manage
             var result = e.Get<MobilShareResponse>(BaseEventKeys.Protocol);
 
             // Any non-empty error ends the handler after the tip, so the completion event fires
-            // only when error is null or empty. The other three handlers follow the same pattern.
-            if (!string.IsNullOrEmpty(result.error))
+            // only when error is null or empty, or when no reply came (its NetErr is passed on).
+            // The other three handlers follow the same pattern.
+            if (result != null && !string.IsNullOrEmpty(result.error))
             {
                 PopupUtil.Instance.ShowTip(result.error, 0.9, 3000);
                 return;
@@ -75,7 +76,7 @@ namespace SkyDriveCore.Manage
 
             var result = e.Get<MobilShareFileListResponse>(BaseEventKeys.Protocol);
 
-            if (!string.IsNullOrEmpty(result.error))
+            if (result != null && !string.IsNullOrEmpty(result.error))
             {
                 PopupUtil.Instance.ShowTip(result.error, 0.9, 3000);
                 return;
@@ -95,7 +96,7 @@ namespace SkyDriveCore.Manage
 
             var result = e.Get<MobilShareResaveResponse>(BaseEventKeys.Protocol);
 
-            if (!string.IsNullOrEmpty(result.error))
+            if (result != null && !string.IsNullOrEmpty(result.error))
             {
                 PopupUtil.Instance.ShowTip(result.error, 0.9, 3000);
                 return;
@@ -115,7 +116,7 @@ namespace SkyDriveCore.Manage
 
             var result = e.Get<MobilShareRemoveResponse>(BaseEventKeys.Protocol);
 
-            if (!string.IsNullOrEmpty(result.error))
+            if (result != null && !string.IsNullOrEmpty(result.error))
             {
                 PopupUtil.Instance.ShowTip(result.error, 0.9, 3000);
                 return;

@@ -590,16 +590,19 @@ namespace SkyDriveCore.ViewModel
                 PopupUtil.Instance.Stop();
             }
             // Cleared before the response is checked so that a failed request does not leave
-            // paging locked.
+            // paging locked. A failed or empty reply also ends the circle's refresh, so that a
+            // later refresh is sent.
             getMoreSubjectData = false;
             SubjectListResponse response = e.Get<SubjectListResponse>(BaseEventKeys.Protocol);
             if (!ProtocolUtil.CheckResponseAndShowErr(response))
             {
+                if (sender is CircleInfo) (sender as CircleInfo).refresh = false;
                 return;
             }
 
             if (response.data == null)
             {
+                if (sender is CircleInfo) (sender as CircleInfo).refresh = false;
                 return;
             }
             

@@ -120,7 +120,7 @@ namespace SkyDriveCore.ViewModel
         /// <summary>
         /// Both remote file kinds are matched to downloads by Id. An item still in progress goes
         /// through the DeleteDownload event and the method stops there. Otherwise the completed
-        /// list is searched off the UI thread, and the local file is deleted there.
+        /// list is searched, and the local file is deleted off the UI thread.
         /// </summary>
         private void DeleteItemFile(string id)
         {
@@ -130,9 +130,10 @@ namespace SkyDriveCore.ViewModel
                 EventDispatcher.FireEvent(CoreEventKeys.DeleteDownload, new CommonEventArgs(CoreConfig.DownloadItem, item));
                 return;
             }
+            // The bound list is searched here, on the UI thread, before going off it.
+            var drowned = ApplicationDatas.Current.DownLoadComplete.FirstOrDefault(x => x.Id == id);
             AppUtil.BackgroundAsyn(() =>
             {
-                var drowned = ApplicationDatas.Current.DownLoadComplete.FirstOrDefault(x => x.Id == id);
                 if (drowned != null)
                 {
                     drowned.DeleteFile();

@@ -284,8 +284,8 @@ namespace SkyDriveCore.ViewModel
             Floder.refresh = true;
             // Refresh reloads from offset 0 with the current item count as the limit, so a list
             // grown by paging keeps its length. With 60 items loaded, the request is offset 0,
-            // limit 60. When Files is null, one page of 20 is asked for.
-            RequestFloderData(Floder, Floder.Files == null ? 20 : Floder.Files.Count);
+            // limit 60. When Files is null or empty, one page of 20 is asked for.
+            RequestFloderData(Floder, Floder.Files == null || Floder.Files.Count == 0 ? 20 : Floder.Files.Count);
             PopupUtil.Instance.ShowMessageLoading(SkyDriveCore.AppFarm.StringResource.Refreshing);
         }
         private void GoBack(Object parameter)
@@ -1106,6 +1106,7 @@ namespace SkyDriveCore.ViewModel
             EventDispatcher.UnRegisterHandler(CoreEventKeys.DownloadImageComplete, DownloadImageComplete);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.SaveFloderShare, SaveFloderShare);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.DeleteDownLoadedFile, DeleteDownLoadedFile);
+            EventDispatcher.UnRegisterHandler(SkyDriveCore.Event.SkyDriveEvent.RefreshSkyDriveData, RefreshSkyDriveData);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.SendEmailClick, SendEmailClick);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.SendSmsClick, SendSmsClick);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.ViewImageClick, ViewImageClick);

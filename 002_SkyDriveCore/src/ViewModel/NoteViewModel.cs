@@ -361,6 +361,7 @@ namespace SkyDriveCore.ViewModel
                 x.create_time = ConvertHelper.GetTime(x.create_time);
                 ApplicationDatas.Current.NoteList.Add(x);
                 x.title = x.title.Replace("\r", " ");
+                x.title = x.title.Replace("\n", " ");
             });
 
             // The refresh flag set by RefreshNoteList decides whether the success tip is shown.
@@ -511,6 +512,7 @@ namespace SkyDriveCore.ViewModel
             EventDispatcher.UnRegisterHandler(CoreEventKeys.DeletetNoteComplete, DeletetNoteComplete);
             EventDispatcher.UnRegisterHandler(SkyDriveEvent.GetNoteList, LoginSucced);
             EventDispatcher.UnRegisterHandler(SkyDriveEvent.NewNote, CreatNote);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.NextNote, NextNoteCommend);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.NoteSearchComplete, NoteSearchComplete);
             EventDispatcher.UnRegisterHandler(SkyDriveEvent.NoteSearchInfo, NoteSearchInfo);
             EventDispatcher.UnRegisterHandler(SkyDriveEvent.RefreshNoteList, RefreshNoteList);

@@ -415,6 +415,9 @@ namespace SkyDriveCore.ViewModel
         /// <param name="parameter"></param>
         public void NewData(object parameter)
         {
+            // A folder with no list yet has its first page on the way, so nothing more is asked.
+            if (SyncData.Files == null)
+                return;
             // Unless a page request is still pending, stop once Files.Count has reached Total.
             if (!disposing)
             {

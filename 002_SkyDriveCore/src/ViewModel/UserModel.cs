@@ -786,6 +786,11 @@ namespace SkyDriveCore.ViewModel
             EventDispatcher.UnRegisterHandler(SkyDriveEvent.ClearUserNameOrPwd, ClearUserNameOrPwd);
             EventDispatcher.UnRegisterHandler(SkyDriveEvent.FriendList, GetFriendList);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.GetFriendListComplete, FriendListComplete);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.UpdataUserNickComplete, UpdataUserNickComplete);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.UpdataUserPasswordComplete, UpdataUserPasswordComplete);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.UserQuestionComplete, UserQuestionComplete);
+            EventDispatcher.UnRegisterHandler(CoreEventKeys.UpdataUserFaceComplete, UpdataUserFaceComplete);
+            EventDispatcher.UnRegisterHandler(SkyDriveEvent.UpdataUserPasswordInfo, UpdataUserPasswordInfo);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.MobileValicodeComplete, ValiCodeComplete);
             EventDispatcher.UnRegisterHandler(CoreEventKeys.MailValicodeComplete, ValiCodeComplete);
         }
