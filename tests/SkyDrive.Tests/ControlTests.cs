@@ -306,9 +306,9 @@ namespace SkyDrive.Tests
                 Assert.Equal("<p>&#20320;&#22909; ok</p>", web.WebBrowser.NavigatedString);
 
                 // Scrolling (its timer) starts only when the text is wider than the block.
-                var time = typeof(ScrollTextBlock).GetField("time", BindingFlags.Instance | BindingFlags.NonPublic);
-                Assert.Null(time.GetValue(new ScrollTextBlock { Width = 200, FontSize = 20, Text = "short" }));
-                var timer = (Timer)time.GetValue(new ScrollTextBlock { Width = 200, FontSize = 20, Text = "a title far too long" });
+                var timerField = typeof(ScrollTextBlock).GetField("timer", BindingFlags.Instance | BindingFlags.NonPublic);
+                Assert.Null(timerField.GetValue(new ScrollTextBlock { Width = 200, FontSize = 20, Text = "short" }));
+                var timer = (Timer)timerField.GetValue(new ScrollTextBlock { Width = 200, FontSize = 20, Text = "a title far too long" });
                 Assert.NotNull(timer);
                 timer.Dispose();
             });

@@ -20,7 +20,7 @@ namespace ProjectCore.Controls
         /// <summary>
         /// Backing delegate for OnEnter.
         /// </summary>
-        private Action dw;
+        private Action onEnter;
 
         public static readonly DependencyProperty DefaultTextProperty =
                                   DependencyProperty.Register(
@@ -85,7 +85,7 @@ namespace ProjectCore.Controls
         }
 
         /// <summary>
-        /// Lock-free add and remove. Each retries until no other thread replaced dw between the
+        /// Lock-free add and remove. Each retries until no other thread replaced onEnter between the
         /// read and the swap.
         /// </summary>
         public event System.Action OnEnter
@@ -96,9 +96,9 @@ namespace ProjectCore.Controls
                 Action compareValue;
                 do
                 {
-                    original = dw;
+                    original = onEnter;
                     Action newValue = (Action)Delegate.Combine(original, value);
-                    compareValue = Interlocked.CompareExchange<Action>(ref(dw), newValue, original);
+                    compareValue = Interlocked.CompareExchange<Action>(ref onEnter, newValue, original);
                 } while (compareValue != original);
             }
             remove
@@ -107,9 +107,9 @@ namespace ProjectCore.Controls
                 Action compareValue;
                 do
                 {
-                    original = dw;
+                    original = onEnter;
                     Action newValue = (Action)Delegate.Remove(original, value);
-                    compareValue = Interlocked.CompareExchange<Action>(ref dw, newValue, original);
+                    compareValue = Interlocked.CompareExchange<Action>(ref onEnter, newValue, original);
                 } while (compareValue != original);                
             }
         }
@@ -177,9 +177,9 @@ namespace ProjectCore.Controls
              base.OnKeyDown(e);
              if (e.Key == Key.Enter)
              {
-                 // No handler may be attached, so dw can be null.
-                 if (dw != null)
-                     dw();
+                 // No handler may be attached, so onEnter can be null.
+                 if (onEnter != null)
+                     onEnter();
              }
          }
     }

@@ -15,10 +15,10 @@ namespace ProjectCore.Controls
             InitializeComponent();
         }
 
-        public InputContactControl(String Content)
+        public InputContactControl(String content)
         {
             InitializeComponent();
-            tbl_content.Text = Content;
+            tbl_content.Text = content;
         }
 
         /// <summary>

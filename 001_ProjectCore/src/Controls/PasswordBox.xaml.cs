@@ -118,7 +118,7 @@ namespace ProjectCore.Controls
             }
             set
             {
-                base.SetValue(TipProperty, value as string);
+                base.SetValue(TipProperty, value);
             }
         }
         private static void OnTipPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

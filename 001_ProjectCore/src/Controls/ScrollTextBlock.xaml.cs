@@ -7,7 +7,7 @@ namespace ProjectCore.Controls
 {
     public partial class ScrollTextBlock : UserControl
     {
-        private Timer time;
+        private Timer timer;
         private bool left = false;
         public string Text
         {
@@ -49,9 +49,9 @@ namespace ProjectCore.Controls
             if (FontSize * Text.Length > Width)
             {
                 // The timer is created once and reused. Change restarts it at 40 ms.
-                if (time == null)
-                    time = new Timer(TimerCallback);
-                time.Change(40, 40);
+                if (timer == null)
+                    timer = new Timer(TimerCallback);
+                timer.Change(40, 40);
             }
         }
 

@@ -44,7 +44,7 @@ namespace ProjectCore.Controls
 
             // MinimumPrefixLength 0 lets the drop-down fill even when the text is empty.
             // Suggestions are refreshed 600 ms after typing stops.
-            Auto.ItemFilter += SearchCountry;
+            Auto.ItemFilter += FilterSuggestion;
             Auto.MinimumPrefixLength = 0;
             Auto.MinimumPopulateDelay = 600;
 
@@ -53,7 +53,7 @@ namespace ProjectCore.Controls
             ChangeStatus();
         }
 
-        bool SearchCountry(string search, object value)
+        bool FilterSuggestion(string search, object value)
         {
 
             // Matches any item that contains the text (case-sensitive) but is not identical to it,
@@ -253,13 +253,13 @@ namespace ProjectCore.Controls
         {
             var newValue = e.NewValue;
             var stringValue = newValue == null ? string.Empty : newValue.ToString();
-            var dd = ConvertHelper.GetDouble(stringValue);
+            var height = ConvertHelper.GetDouble(stringValue);
             // Zero or negative values fall back to 80. The hint and the box share one grid cell
             // and get the same height, so they overlap exactly.
-            dd = dd <= 0 ? 80 : dd;
+            height = height <= 0 ? 80 : height;
 
-            ((UserName)d).UserNameTip.Height = dd;
-            ((UserName)d).Auto.Height = dd;
+            ((UserName)d).UserNameTip.Height = height;
+            ((UserName)d).Auto.Height = height;
         }
 
         public IEnumerable ItemsSource

@@ -71,11 +71,11 @@ namespace ProjectCore.mvvm
         /// <returns></returns>
         public static T Validate<T>(params DMValidation[] validations) where T : ErrorViewData, new() {
             foreach (var validation in validations) {
-                var result = validation.Expression.Compile();
-                var fileResult = result();
+                var condition = validation.Expression.Compile();
+                var failed = condition();
 
 
-                if (fileResult) {
+                if (failed) {
                     var data = Activator.CreateInstance<T>();
                     data.ErrorMessage = validation.ErrorMessage;
                     return data;

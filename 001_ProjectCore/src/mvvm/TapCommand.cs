@@ -65,7 +65,7 @@ namespace ProjectCore.mvvm
         }
         public static void SetCommand(DependencyObject obj, IActionCommand<object> value)
         {
-            obj.SetValue(CommandProperty, value as IActionCommand<object>);
+            obj.SetValue(CommandProperty, value);
         }
 
         public static object GetCommandParameter(DependencyObject obj)

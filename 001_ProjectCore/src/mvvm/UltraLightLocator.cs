@@ -54,9 +54,7 @@ namespace ProjectCore.mvvm
                              ((FrameworkElement)o).Loaded -= loaded;
                              if (viewModel is ITombstoneFriendly)
                              {
-                                 var d = Deployment.Current.Dispatcher;
-                                 Action a = null;
-                                 d.BeginInvoke(a ?? (a = () => ((ITombstoneFriendly)viewModel).Activate()));
+                                 Deployment.Current.Dispatcher.BeginInvoke(() => ((ITombstoneFriendly)viewModel).Activate());
                              }
                          };
             element.Loaded += loaded;
