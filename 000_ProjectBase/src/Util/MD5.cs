@@ -23,7 +23,7 @@ namespace ProjectBase.Util
             uint[] k = new uint[64];
             for (int i = 0; i < 64; i++)
             {
-                k[i] = (uint)(long)Math.Floor(Math.Abs(Math.Sin(i + 1)) * 4294967296.0);
+                k[i] = (uint)Math.Floor(Math.Abs(Math.Sin(i + 1)) * 4294967296.0);
             }
             return k;
         }

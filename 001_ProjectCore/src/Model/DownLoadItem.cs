@@ -173,7 +173,7 @@ namespace ProjectCore.Model {
 			if (timer != null) {
 				timer.Dispose();
 			}
-			timer = new Timer(Dispatcher_Tick);
+			timer = new Timer(Timer_Tick);
 		}
 
 		#endregion
@@ -400,11 +400,11 @@ namespace ProjectCore.Model {
 				// files under 2 GB.
 				string path = (string.IsNullOrEmpty(BuffingPath) ? SavePath : BuffingPath).Replace('\\', '/');
 				if (store.FileExists(path)) {
-					fs = (IsolatedStorageFileStream)store.OpenFile(path, FileMode.Open, FileAccess.Write);
+					fs = store.OpenFile(path, FileMode.Open, FileAccess.Write);
 					receivedbytes = (int)fs.Length;
 					fs.Seek(receivedbytes, SeekOrigin.Current);
 				} else {
-					fs = (IsolatedStorageFileStream)store.OpenFile(path, FileMode.OpenOrCreate, FileAccess.Write);
+					fs = store.OpenFile(path, FileMode.OpenOrCreate, FileAccess.Write);
 				}
 				return true;
 			} catch (Exception) {
@@ -433,7 +433,7 @@ namespace ProjectCore.Model {
 		private bool GetStream() {
 			httpstream = null;
 			HttpWebResponse response = null;
-			string stitle = null;
+			string contentRange = null;
 			try {
 				//请求网络资源
 				response = GetResponse();
@@ -448,9 +448,9 @@ namespace ProjectCore.Model {
 				}
 				// With a Content-Range such as "bytes 1000-4999/5000", the text after the last
 				// slash gives a total of 5000. Non-numeric text throws and is treated as failure.
-				stitle = response.Headers[HttpRequestHeader.ContentRange];
+				contentRange = response.Headers[HttpRequestHeader.ContentRange];
 				//向服务器请求整个资源的大小
-				if (stitle == null) {
+				if (contentRange == null) {
 					//如果远程服务器不支持分段传输的话，就直接设置为远程资源的大小
 					if (response.ContentLength != 0) {
 						totolbytes = (int)response.ContentLength;
@@ -460,8 +460,8 @@ namespace ProjectCore.Model {
 					}
 				} else {
 					//截取反斜杠后面的文件大小字
-					int i = stitle.LastIndexOf('/');
-					string s = stitle.Substring(i + 1);
+					int i = contentRange.LastIndexOf('/');
+					string s = contentRange.Substring(i + 1);
 					totolbytes = int.Parse(s);
 					if (totolbytes == 0) {
 						response.Close();
@@ -555,16 +555,16 @@ namespace ProjectCore.Model {
 			}
 			DateTime startedDateTime = DateTime.Now;
 			DateTime currentTime = DateTime.Now;
-			byte[] bbb = new byte[buffsize];
+			byte[] buffer = new byte[buffsize];
 			int nAmount = 0;
 			// Ends at the total size, on cancellation, after 180 s without data, or on an
 			// exception.
 			while (receivedbytes < totolbytes && !bw.CancellationPending) {
 				try {
-					Array.Clear(bbb, 0, buffsize);
-					nAmount = httpstream.Read(bbb, 0, buffsize);
+					Array.Clear(buffer, 0, buffsize);
+					nAmount = httpstream.Read(buffer, 0, buffsize);
 					receivedbytes += nAmount;
-					fs.Write(bbb, 0, nAmount);
+					fs.Write(buffer, 0, nAmount);
 					bw.ReportProgress(0);
 					//如果读取的字节数为0,检测本次有没有读取的字节数，如果没有的话，就报告异常，退出
 					//如果大于0的话，重新设置开始时间。并且防止网络下载进度下载完的问题。
@@ -655,7 +655,7 @@ namespace ProjectCore.Model {
 		/// 每秒钟计算有多少字节
 		/// </summary>
 		/// <param name="state"></param>
-		private void Dispatcher_Tick(object state) {
+		private void Timer_Tick(object state) {
 			// Runs on a timer thread. It reports the bytes received since the previous tick, which
 			// is one second earlier.
 			NetWorkSpeed = ConvertHelper.GetSize(receivedbytes - LastByte) + "/s";

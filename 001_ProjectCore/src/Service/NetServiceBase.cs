@@ -134,7 +134,7 @@ namespace ProjectCore.Service
 
         /// <summary>
         /// Fires signal under KeyType exactly once. On success the deserialized T is under
-        /// BaseEventKeys.Protocol. A missing result, an ErrorState other than Um, null Data or a
+        /// BaseEventKeys.Protocol. A missing result, an ErrorState other than None, null Data or a
         /// failed deserialization fires CoreConfig.NetErr instead. A null e or empty signal fires
         /// nothing.
         /// </summary>
@@ -145,7 +145,7 @@ namespace ProjectCore.Service
                 return;
             }
             HttpEngineResult callBackResult = e.Get<HttpEngineResult>(BaseEventKeys.RequstComplete);
-            if (callBackResult == null || (callBackResult.ErrorState != ErrorState.Um) || (callBackResult.Data == null))
+            if (callBackResult == null || (callBackResult.ErrorState != ErrorState.None) || (callBackResult.Data == null))
             {
                 EventDispatcher.FireEvent(sender, KeyType, signal, new CommonEventArgs(CoreConfig.NetErr, CoreConfig.NETWORKERROR));
                 return;

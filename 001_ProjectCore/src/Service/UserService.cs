@@ -338,9 +338,7 @@ namespace ProjectCore.Service
         {
             string strOriginalKeyJson = m.ToString();
 
-            string strAddKeyJson = Regex.Replace(strOriginalKeyJson, @"""[^""]+""", CapText);
-
-            return strAddKeyJson;
+            return Regex.Replace(strOriginalKeyJson, @"""[^""]+""", CapText);
         }
 
         /// <summary>

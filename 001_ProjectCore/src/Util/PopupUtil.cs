@@ -101,7 +101,7 @@ namespace ProjectCore.Util
             }
         }
 
-        private void Timer_Tick(object a, EventArgs s)
+        private void Timer_Tick(object sender, EventArgs e)
         {
             if (timer != null)
             {
