@@ -23,7 +23,7 @@ namespace SkyDriveCore.AppFarm
 
         /// <summary>
         /// Page size for folder listings. NewData asks for this many items per page, and RefreshNow
-        /// falls back to it when nothing is loaded yet. Tap passes a literal 20 instead.
+        /// falls back to it when nothing is loaded yet.
         /// </summary>
         public const  int  DataLimit  =20;
 

@@ -95,10 +95,10 @@ namespace SkyDriveCore.AppFarm
             {
                 // The settings file lives under the user's folder, e.g. Path.Combine("<user>",
                 // SetingList). It is assigned to ApplicationDatas on the UI thread.
-                SettingManage SetingList = TombstoneUtil.Restore<SettingManage>(Path.Combine(ApplicationDatas.Current.CurrentUserName, ApplicationConfig.SetingList));
+                SettingManage seting = TombstoneUtil.Restore<SettingManage>(Path.Combine(ApplicationDatas.Current.CurrentUserName, ApplicationConfig.SetingList));
                 AppUtil.ExecuteOnUI(() => 
                 {
-                    ApplicationDatas.Current.Setting = SetingList;
+                    ApplicationDatas.Current.Setting = seting;
                 });
             }
         }

@@ -274,7 +274,7 @@ namespace SkyDriveCore.Manage
             request.user_id = ApplicationDatas.Current.UserInfo.user_id;
             // Requests only the first page, entries 0 to 19.
             request.offset = 0;
-            request.limit = 20;
+            request.limit = ApplicationConfig.DataLimit;
             PopupUtil.Instance.ShowMessageLoading(StringResource.GetDataing);
             // The sender is passed on unchanged. FileList only applies the reply when that sender
             // is a FloderInfo.
@@ -517,14 +517,14 @@ namespace SkyDriveCore.Manage
                 return;
             }
             // The link carries the file name after "#".
-            var sharedate = new ShareDataInfo() { ShareName = info.Name, ShareUrl = "http://netdisk.example/file/" + info.pick_code + "#"+info.Name };
+            var sharedata = new ShareDataInfo() { ShareName = info.Name, ShareUrl = "http://netdisk.example/file/" + info.pick_code + "#"+info.Name };
             // The mail composer opens only for an e-mail share. The shared flag is set either way.
             if (info.isEmailShare == true)
             {
                 EmailComposeTask task = new EmailComposeTask()
                 {
                     Subject = "",
-                    Body = "分享" + info.Name + "文件#Windows phone版示例网盘#" + sharedate.ShareUrl
+                    Body = "分享" + info.Name + "文件#Windows phone版示例网盘#" + sharedata.ShareUrl
                 };
                 task.Show();
             }
@@ -770,11 +770,11 @@ namespace SkyDriveCore.Manage
         }
 
 
-        private void AnalysFileList(ObservableCollection<CategoryInfo> source, FloderInfo parent, out ObservableCollection<FileInfoBase<FloderInfo>> file)
+        private void AnalysFileList(ObservableCollection<CategoryInfo> source, FloderInfo parent, out ObservableCollection<FileInfoBase<FloderInfo>> files)
         {
             // The out list is always created, so callers get an empty list, never null, when
             // source is null.
-            file = new ObservableCollection<FileInfoBase<FloderInfo>>();
+            files = new ObservableCollection<FileInfoBase<FloderInfo>>();
             if (source == null)
             {
                 return;
@@ -816,13 +816,13 @@ namespace SkyDriveCore.Manage
                     {
                         floder.IconUrl = "/PicSource/FileTypeIcon/icon_file.png";
                     }
-                    file.Add(floder);
+                    files.Add(floder);
                 }
                 else
                 {
                     SdFileInfo sdfile = info.ChangeToFile();
                     sdfile.ParentFloder = parent;
-                    file.Add(sdfile);
+                    files.Add(sdfile);
                     // Only the string "1" counts as shared.
                     if(sdfile.is_share=="1")
                     {

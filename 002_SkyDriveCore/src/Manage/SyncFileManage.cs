@@ -84,10 +84,9 @@ namespace SkyDriveCore.Manage
             // Any reply without a network error marks the box as activated before the body is
             // parsed. A 901 reply below clears it again, with the folder's Refresh flag.
             ApplicationDatas.Current.Setting.IsActivatedSyncBox = true;
-            CommonEventArgs args = e;
             AppUtil.BackgroundAsyn(() =>
             {
-                SyncFileListResponse response = args.Get<SyncFileListResponse>(BaseEventKeys.Protocol);
+                SyncFileListResponse response = e.Get<SyncFileListResponse>(BaseEventKeys.Protocol);
                 // Rows are only built when fields and list are present and errmsg is empty.
                 // Otherwise nothing is added to Files.
                 if (response == null || response.fields == null || response.list == null || !String.IsNullOrEmpty(response.errmsg))
@@ -217,7 +216,7 @@ namespace SkyDriveCore.Manage
             // The root request lists "/" from position 0 with at most 20 entries.
             request.dir = "/";
             request.start = 0;
-            request.limit = 20;
+            request.limit = ApplicationConfig.DataLimit;
             // SyncRoot is sent as the event sender. AnalysisSyncList fills whichever SyncFileInfo
             // arrives as the sender.
             EventDispatcher.FireEvent(ApplicationDatas.Current.SyncRoot, CoreEventKeys.SyncFileList, new CommonEventArgs(BaseEventKeys.Protocol, request));

@@ -168,8 +168,8 @@ namespace SkyDriveCore.ViewModel
         {
             CircleInfo info = null;
 
-            object s = (p as ExCommandParameter).Sender as FrameworkElement;
-            object obj = (s as FrameworkElement).DataContext;
+            FrameworkElement s = (p as ExCommandParameter).Sender as FrameworkElement;
+            object obj = s.DataContext;
             if (obj is CircleInfo)
             {
                 info = obj as CircleInfo;

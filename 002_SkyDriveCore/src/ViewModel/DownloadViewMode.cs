@@ -131,14 +131,14 @@ namespace SkyDriveCore.ViewModel
                 return;
             }
             // The bound list is searched here, on the UI thread, before going off it.
-            var drowned = ApplicationDatas.Current.DownLoadComplete.FirstOrDefault(x => x.Id == id);
+            var completedItem = ApplicationDatas.Current.DownLoadComplete.FirstOrDefault(x => x.Id == id);
             AppUtil.BackgroundAsyn(() =>
             {
-                if (drowned != null)
+                if (completedItem != null)
                 {
-                    drowned.DeleteFile();
+                    completedItem.DeleteFile();
                     // The bound collection is changed only on the UI thread.
-                    AppUtil.ExecuteOnUI(() => ApplicationDatas.Current.DownLoadComplete.Remove(drowned));
+                    AppUtil.ExecuteOnUI(() => ApplicationDatas.Current.DownLoadComplete.Remove(completedItem));
                 }
             });
         }

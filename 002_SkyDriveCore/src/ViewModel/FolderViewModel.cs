@@ -180,9 +180,9 @@ namespace SkyDriveCore.ViewModel
             // multiple of 20, meaning the last page came back full. With 40 items loaded, the
             // request is offset 40, limit 20. With 37 or 0 items, nothing is sent and the guard is
             // released at once.
-            if (fileCount > 0 && fileCount % 20 == 0)
+            if (fileCount > 0 && fileCount % ApplicationConfig.DataLimit == 0)
             {
-                RequestFloderData(Floder, 20,fileCount);
+                RequestFloderData(Floder, ApplicationConfig.DataLimit,fileCount);
                 PopupUtil.Instance.ShowMessageLoading(SkyDriveCore.AppFarm.StringResource.GetMoreDataing);
             }
             else
@@ -285,7 +285,7 @@ namespace SkyDriveCore.ViewModel
             // Refresh reloads from offset 0 with the current item count as the limit, so a list
             // grown by paging keeps its length. With 60 items loaded, the request is offset 0,
             // limit 60. When Files is null or empty, one page of 20 is asked for.
-            RequestFloderData(Floder, Floder.Files == null || Floder.Files.Count == 0 ? 20 : Floder.Files.Count);
+            RequestFloderData(Floder, Floder.Files == null || Floder.Files.Count == 0 ? ApplicationConfig.DataLimit : Floder.Files.Count);
             PopupUtil.Instance.ShowMessageLoading(SkyDriveCore.AppFarm.StringResource.Refreshing);
         }
         private void GoBack(Object parameter)
@@ -405,7 +405,7 @@ namespace SkyDriveCore.ViewModel
             object obj = (parameter as ExCommandParameter).Sender;
             FloderInfo floderInfo = ((obj as FrameworkElement).DataContext as FloderInfo);
             floderInfo.refresh = true;
-            RequestFloderData(floderInfo, 20);
+            RequestFloderData(floderInfo, ApplicationConfig.DataLimit);
         }
         private void FilerUpdata(Object parameter)
         {
@@ -717,8 +717,8 @@ namespace SkyDriveCore.ViewModel
                 return;
             }
             long result = 0;
-            bool b = long.TryParse(item.Id, out result);
-            if (!b)
+            bool IsNumber = long.TryParse(item.Id, out result);
+            if (!IsNumber)
             {
                 return;
             }
@@ -779,8 +779,8 @@ namespace SkyDriveCore.ViewModel
                 return;
             }
             long result = 0;
-            bool b = long.TryParse(item.Id, out result);
-            if (!b)
+            bool IsNumber = long.TryParse(item.Id, out result);
+            if (!IsNumber)
             {
                 return;
             }
@@ -834,7 +834,7 @@ namespace SkyDriveCore.ViewModel
             // Sender must be a FloderInfo; anything else is ignored. It reloads the first page of
             // 20 after marking the folder for refresh.
             file.refresh = true;
-            RequestFloderData(file, 20);
+            RequestFloderData(file, ApplicationConfig.DataLimit);
 
         }
         private void RequestFloderData(FloderInfo info,int dataLimit,int offset=0,bool RequstFloder=true)
@@ -944,7 +944,7 @@ namespace SkyDriveCore.ViewModel
             // The guard is set here and released by GetListComplete once FileListComplete fires.
             upadtaing = true;
             ApplicationDatas.Current.RootFloder.refresh = true;
-            RequestFloderData(ApplicationDatas.Current.RootFloder, 20);
+            RequestFloderData(ApplicationDatas.Current.RootFloder, ApplicationConfig.DataLimit);
             // Floder is switched to the root after the request is fired, so the view shows the
             // root while it is still loading.
             Floder = ApplicationDatas.Current.RootFloder;
@@ -1028,7 +1028,6 @@ namespace SkyDriveCore.ViewModel
         /// </summary>
         private void GetFloderData(FloderInfo info)
         {
-            Action act = null;
             if (info == null)
             {
                 return;
@@ -1043,16 +1042,12 @@ namespace SkyDriveCore.ViewModel
             Floder = info;
             if (info.Files == null)
             {
-                if (act == null)
-                {
-                    act = delegate()
-                    {
-                        RequestFloderData(info, 20);
-                    };
-                }
                 // The first-page request is posted through AppUtil.BackgroundAsyn while the
                 // loading popup is shown on the calling thread. UpdataFloderData stops the popup.
-                AppUtil.BackgroundAsyn(act);
+                AppUtil.BackgroundAsyn(delegate()
+                {
+                    RequestFloderData(info, ApplicationConfig.DataLimit);
+                });
                 PopupUtil.Instance.ShowMessageLoading(SkyDriveCore.AppFarm.StringResource.GetDataing);
             }
         }

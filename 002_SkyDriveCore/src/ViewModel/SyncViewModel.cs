@@ -462,7 +462,7 @@ namespace SkyDriveCore.ViewModel
                 ProtocolInfo.uid = ApplicationDatas.Current.UserInfo.user_id;
                 ProtocolInfo.dir = info.ParentFloderPath + info.Name;
                 ProtocolInfo.start = 0;
-                ProtocolInfo.limit = 20;
+                ProtocolInfo.limit = ApplicationConfig.DataLimit;
                 EventDispatcher.FireEvent(info, CoreEventKeys.SyncFileList, new CommonEventArgs(BaseEventKeys.Protocol, ProtocolInfo));
                 PopupUtil.Instance.ShowMessageLoading(StringResource.GetDataing);
             }
